@@ -29,7 +29,7 @@ namespace modbusControl
 
         internal Result OpenFile(FirmwareFileTypes FileType, string FileName)
         {
-            Result res = Result.NoError;
+            Result res = Result.SUCCESS;
             fileType = FileType;
             fileName = FileName;
             uint offset = 0;
@@ -40,7 +40,7 @@ namespace modbusControl
 
             if (!File.Exists(fileName))
             {
-                return Result.FileNotFound;
+                return Result.FILEOPEN;
             }
 
             StreamReader sr = new StreamReader(fileName);
@@ -55,7 +55,7 @@ namespace modbusControl
             foreach (string line in fileLines)
             {
                 CIntelHexRecord Record = new CIntelHexRecord(line, offset);
-                if (Record.GetError() != Result.NoError)
+                if (Record.GetError() != Result.SUCCESS)
                 {
                     return Record.GetError();
                 }
@@ -123,19 +123,19 @@ namespace modbusControl
         /// </summary>
         internal Result GetNextData(out uint address, out byte quantity, byte[] data)
         {
-            Result res = Result.NoError;
+            Result res = Result.SUCCESS;
             address = flashAddress;
             quantity = FILE_QUANTITY;
 
             if (flashReady)
             {
                 flashReady = false;
-                return Result.EndOfFile;
+                return Result.EOF;
             }
 
             if (!fileOpen)
             {
-                return Result.FileNotOpen;
+                return Result.FILEOPEN;
             }
 
             // The last block is shortened to what remains. If the image size is an exact multiple

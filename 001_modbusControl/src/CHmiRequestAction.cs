@@ -95,14 +95,14 @@ namespace modbusControl
         /// </summary>
         void timeout_Elapsed(object sender, ElapsedEventArgs e)
         {
-            Res = Result.RequestTimeout;
+            Res = Result.RESPONSE_TIMEOUT;
             Ready = true;
             timeout.Dispose();
         }
 
         private void NoResponseExpected()
         {
-            Res = Result.NoError;
+            Res = Result.SUCCESS;
             Ready = true;
             timeout.Dispose();
         }
@@ -113,7 +113,7 @@ namespace modbusControl
         /// </summary>
         internal void TimeoutFromExternal()
         {
-            Res = Result.RequestTimeout;
+            Res = Result.RESPONSE_TIMEOUT;
             Ready = true;
         }
 
@@ -178,11 +178,11 @@ namespace modbusControl
         {
             // Starts out pessimistic. Res changes only when the address and quantity match the
             // request and the response is sent.
-            Res = Result.DeviceFailureAckOffline;
+            Res = Result.SLAVE_DEVICE_FAILURE;
             if (address != this.address)
-                modbusControl.SendException(Result.IllegalDataAddress);
+                modbusControl.SendException(Result.ILLEGAL_DATA_ADDRESS);
             else if (quantity != this.quantity)
-                modbusControl.SendException(Result.IllegalDataValue);
+                modbusControl.SendException(Result.ILLEGAL_DATA_VALUE);
             else
                 Res = modbusControl.SendResponseOnReadHoldingRegisters(quantity, regArray);
 
@@ -194,11 +194,11 @@ namespace modbusControl
 
         void modbusControl_GetCoilsEvent(byte id, ushort address, ushort quantity)
         {
-            Res = Result.DeviceFailureAckOffline;
+            Res = Result.SLAVE_DEVICE_FAILURE;
             if (address != this.address)
-                modbusControl.SendException(Result.IllegalDataAddress);
+                modbusControl.SendException(Result.ILLEGAL_DATA_ADDRESS);
             else if (quantity != this.quantity)
-                modbusControl.SendException(Result.IllegalDataValue);
+                modbusControl.SendException(Result.ILLEGAL_DATA_VALUE);
             else
                 Res = modbusControl.SendResponseOnReadCoils(quantity, boolArray);
 
@@ -208,17 +208,17 @@ namespace modbusControl
 
         void modbusControl_SetHoldingRegistersEvent(byte id, ushort address, ushort quantity, short[] registers)
         {
-            Res = Result.DeviceFailureAckOffline;
+            Res = Result.SLAVE_DEVICE_FAILURE;
             if (address != this.address)
-                modbusControl.SendException(Result.IllegalDataAddress);
+                modbusControl.SendException(Result.ILLEGAL_DATA_ADDRESS);
             else if (quantity != this.quantity)
-                modbusControl.SendException(Result.IllegalDataValue);
+                modbusControl.SendException(Result.ILLEGAL_DATA_VALUE);
             else
             {
                 // The incoming array is kept as received. GetResult later copies quantity items
                 // out of it.
                 regArray = registers;
-                Res = Result.NoError;
+                Res = Result.SUCCESS;
                 modbusControl.SendResponseOnWrite();
             }
             modbusControl.SetHoldingRegistersEvent -= new WSMBSControl.ModbusSlaveSetHoldingRegisters(modbusControl_SetHoldingRegistersEvent); 
@@ -227,15 +227,15 @@ namespace modbusControl
 
         void modbusControl_SetCoilsEvent(byte id, ushort address, ushort quantity, bool[] coils)
         {
-            Res = Result.DeviceFailureAckOffline;
+            Res = Result.SLAVE_DEVICE_FAILURE;
             if (address != this.address)
-                modbusControl.SendException(Result.IllegalDataAddress);
+                modbusControl.SendException(Result.ILLEGAL_DATA_ADDRESS);
             else if (quantity != this.quantity)
-                modbusControl.SendException(Result.IllegalDataValue);
+                modbusControl.SendException(Result.ILLEGAL_DATA_VALUE);
             else
             {
                 boolArray = coils;
-                Res = Result.NoError;
+                Res = Result.SUCCESS;
                 modbusControl.SendResponseOnWrite();
             }
             modbusControl.SetCoilsEvent -= new WSMBSControl.ModbusSlaveSetCoils(modbusControl_SetCoilsEvent);

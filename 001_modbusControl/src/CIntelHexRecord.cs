@@ -25,15 +25,15 @@ namespace modbusControl
         /// </summary>
         public CIntelHexRecord(string row, uint offset)
         {
-            Error = Result.NoError;
+            Error = Result.SUCCESS;
 
             // Check crc
             if (!RowChecksum(row))
-                Error = Result.IntelHexChecksum;
+                Error = Result.FILECRC;
 
             // Fields are parsed only after the checksum passes, so a corrupt row never yields an
             // address or data.
-            if (Error == Result.NoError)
+            if (Error == Result.SUCCESS)
             {
                 // Separate record elements
                 length = Convert.ToByte(row.Substring(0, 2), 16);

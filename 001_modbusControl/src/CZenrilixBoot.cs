@@ -28,7 +28,7 @@ namespace modbusControl
         }
         public Result WriteZenrilixCommand(byte unitId, ZenrilixSubFunction subfunction, int retry)
         {
-            Result result = Result.RequestTimeout;
+            Result result = Result.RESPONSE_TIMEOUT;
             byte[] data = new byte[1];
             byte[] rxData = new byte[3];
 
@@ -39,7 +39,7 @@ namespace modbusControl
 
         public Result SetBaudrate(byte unitId, int baud)
         {
-            Result result = Result.RequestTimeout;
+            Result result = Result.RESPONSE_TIMEOUT;
             byte[] data = new byte[5];
             byte[] rxData = new byte[0];
 
@@ -60,7 +60,7 @@ namespace modbusControl
 
         public Result WriteZenrilixCommand(byte unitId, ZenrilixSubFunction subfunction, byte[] RxData, byte RxBytes, int retry)
         {
-            Result result = Result.RequestTimeout;
+            Result result = Result.RESPONSE_TIMEOUT;
             byte[] data = new byte[1];
 
             data[0] = (byte)subfunction;
@@ -79,12 +79,12 @@ namespace modbusControl
         /// </summary>
         public Result WriteUpdateData(byte unitId, uint address, byte quantity, byte[] data)
         {
-            Result result = Result.RequestTimeout;
+            Result result = Result.RESPONSE_TIMEOUT;
             // The limit of 245 keeps the 6 header bytes plus data within one byte-sized frame
             // length. A zero-length write is rejected.
             if ((quantity < 1) || (quantity > MODBUS_FUNC_48_DATA_LEN))
             {
-                return Result.DataLength;
+                return Result.QUANTITY;
             }
             byte vectorDataLength = (byte)(MODBUS_FUNC_48_FIXED_DATA_LEN + quantity);
             byte[] vectorData = new byte[vectorDataLength];
@@ -114,19 +114,19 @@ namespace modbusControl
         /// </summary>
         public Result ReadFirmwareCrc(byte unitId, out uint crc32)
         {
-            Result result = Result.RequestTimeout;
+            Result result = Result.RESPONSE_TIMEOUT;
             crc32 = 0;
             // Modbus unit addresses 1 to 247 are individual devices. 0 is broadcast, which gives
             // no reply.
             if ((unitId < 1) || (unitId > 247))
             {
-                return Result.InvalidUnitId;
+                return Result.MODBUSID;
             }
             byte[] rxData = new byte[7];
 
             result = WriteZenrilixCommand(unitId, ZenrilixSubFunction.ReqCrc32, rxData, 7, 0);
             // The CRC occupies reply bytes 3 to 6, most significant byte first.
-            if (result == Result.NoError)
+            if (result == Result.SUCCESS)
                 crc32 = (uint)(((rxData[6] & 0xFF)) |
                                ((rxData[5] & 0xFF) << 8) |
                                ((rxData[4] & 0xFF) << 16) |
@@ -141,16 +141,16 @@ namespace modbusControl
         /// </summary>
         public Result ReadHwCode(byte unitId, out ushort hwCode, int retry)
         {
-            Result result = Result.RequestTimeout;
+            Result result = Result.RESPONSE_TIMEOUT;
             hwCode = 0;
             if ((unitId < 1) || (unitId > 247))
             {
-                return Result.InvalidUnitId;
+                return Result.MODBUSID;
             }
             byte[] rxData = new byte[5];
 
             result = WriteZenrilixCommand(unitId, ZenrilixSubFunction.ReqHwCode, rxData, 5, retry);
-            if (result == Result.NoError)
+            if (result == Result.SUCCESS)
                 hwCode = ByteAccess.MakeWord(rxData[3], rxData[4]);
 
             return result;
@@ -162,10 +162,10 @@ namespace modbusControl
         /// </summary>
         public Result ReadSerialNr(byte unitId, ushort[] sn, int retry)
         {
-            Result result = Result.RequestTimeout;
+            Result result = Result.RESPONSE_TIMEOUT;
             if ((unitId < 1) || (unitId > 247))
             {
-                return Result.InvalidUnitId;
+                return Result.MODBUSID;
             }
             byte[] rxData = new byte[(2 * NO_OF_SERIAL_NR_REGISTERS + 3)];
 
@@ -173,7 +173,7 @@ namespace modbusControl
             // words starting at byte 3.
             result = WriteZenrilixCommand(unitId, ZenrilixSubFunction.ReqHwCode, rxData, (byte)(2 * NO_OF_SERIAL_NR_REGISTERS + 3), retry);
 
-            if (result == Result.NoError)
+            if (result == Result.SUCCESS)
             {
                 for (int i = 0; i < NO_OF_SERIAL_NR_REGISTERS; i++)
                 {
@@ -189,11 +189,11 @@ namespace modbusControl
         /// </summary>
         public Result DownloadFirmware(byte unitId, ushort hwCode, string fileName, FirmwareFileTypes FileType, bool boost)
         {
-            Result result = Result.RequestTimeout;
+            Result result = Result.RESPONSE_TIMEOUT;
             ushort hwCodeRead;
 
             result = ReadHwCode(unitId, out hwCodeRead, 5);
-            if (result != Result.NoError)
+            if (result != Result.SUCCESS)
             {
                 return result;
             }
@@ -201,20 +201,20 @@ namespace modbusControl
             {
                 if (hwCode != hwCodeRead)
                 {
-                    return Result.Hardware;
+                    return Result.HWCODE;
                 }
             }
 
             CFirmwareFile firmwareFile = new CFirmwareFile();
             result = firmwareFile.OpenFile(FileType, fileName);
-            if (result != Result.NoError)
+            if (result != Result.SUCCESS)
             {
                 return result;
             }
 
-            if (SetDeviceInBootMode(unitId) != Result.NoError)
+            if (SetDeviceInBootMode(unitId) != Result.SUCCESS)
             {
-                return Result.Boot;
+                return Result.BOOTMODE;
             }
             modbMstr.Close();
             Thread.Sleep(100);
@@ -224,16 +224,16 @@ namespace modbusControl
             modbMstr.Open();
 
             result = SendFirmware(unitId, firmwareFile, boost);
-            if (result != Result.NoError)
+            if (result != Result.SUCCESS)
                 return result;
 
             uint crc32;
             result = ReadFirmwareCrc(unitId, out crc32);
-            if (result != Result.NoError)
+            if (result != Result.SUCCESS)
                 return result;
 
             if (crc32 != firmwareFile.GetCrc())
-                return Result.Crc;
+                return Result.FIRMWARECRC;
 
             // Reboot new firmware!
             WriteZenrilixCommand(unitId, ZenrilixSubFunction.ReqReboot, 0);
@@ -245,7 +245,7 @@ namespace modbusControl
         /// </summary>
         private Result SendFirmware(byte unitId, CFirmwareFile firmwareFile, bool boost)
         {
-            Result result = Result.RequestTimeout;
+            Result result = Result.RESPONSE_TIMEOUT;
 
             int baudRate = modbMstr.BaudRate;
             // The original baud rate is restored only on success. An error inside the loop leaves
@@ -255,7 +255,7 @@ namespace modbusControl
 
             // Start flash if not allready in start mode
             result = WriteZenrilixCommand(unitId, ZenrilixSubFunction.UpdateStart, 0);
-            if (result != Result.NoError)
+            if (result != Result.SUCCESS)
                 return result;
 
             // Flash data
@@ -266,19 +266,19 @@ namespace modbusControl
             progress = 0;
             // The loop ends on EndOfFile. Any other non-NoError result from GetNextData is then
             // overwritten by UpdateEnd.
-            while ((result = firmwareFile.GetNextData(out address, out quantity, data)) == Result.NoError)
+            while ((result = firmwareFile.GetNextData(out address, out quantity, data)) == Result.SUCCESS)
             {
                 progress = firmwareFile.GetProgress();
                 if (ProgressUpdated != null)
                     ProgressUpdated(progress);
                 result = WriteUpdateData(unitId, address, quantity, data);
-                if (result != Result.NoError)
+                if (result != Result.SUCCESS)
                     return result;
             }
 
             // End flash
             result = WriteZenrilixCommand(unitId, ZenrilixSubFunction.UpdateEnd, 0);
-            if (result != Result.NoError)
+            if (result != Result.SUCCESS)
                 return result;
 
             if (boost)
@@ -291,12 +291,12 @@ namespace modbusControl
         /// </summary>
         private Result SetDeviceInBootMode(byte unitId)
         {
-            Result result = Result.RequestTimeout;
+            Result result = Result.RESPONSE_TIMEOUT;
 
             // The request is repeated once, with 5 retries each. The 200 ms pause gives the device
             // time to restart into boot mode.
             result = WriteZenrilixCommand(unitId, ZenrilixSubFunction.ReqUpdate, 5);
-            if (result != Result.NoError)
+            if (result != Result.SUCCESS)
             {
                 result = WriteZenrilixCommand(unitId, ZenrilixSubFunction.ReqUpdate, 5);
             }

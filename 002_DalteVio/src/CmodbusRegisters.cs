@@ -115,18 +115,18 @@ namespace DalteVio
         public Result RefreshAll()
         {
             Result result = StartComm();
-            if (result == Result.ResultOk)
+            if (result == Result.SUCCESS)
             {
                 debug = new CDebugLog("CModbusRegisters.log");
                 debug.WriteString("RefreshAll id " + modbusId.ToString());
                 result = RefreshCoilsAction();
-                if (result == Result.ResultOk)
+                if (result == Result.SUCCESS)
                 {
                     result = RefreshInputStatusAction();
-                    if (result == Result.ResultOk)
+                    if (result == Result.SUCCESS)
                     {
                         result = RefreshInputRegistersAction();
-                        if (result == Result.ResultOk)
+                        if (result == Result.SUCCESS)
                             result = RefreshHoldingRegistersAction();
                     }
                 }
@@ -137,7 +137,7 @@ namespace DalteVio
         public Result RefreshWritable()
         {
             Result result = StartComm();
-            if (result == Result.ResultOk)
+            if (result == Result.SUCCESS)
             {
                 debug = new CDebugLog("CModbusRegisters.log");
                 debug.WriteString("RefreshWritable id " + modbusId.ToString());
@@ -145,11 +145,11 @@ namespace DalteVio
                 // reported.
                 Result res1 = RefreshCoilsAction();
                 Result res2 = RefreshHoldingRegistersAction();
-                if (res1 != Result.ResultOk)
+                if (res1 != Result.SUCCESS)
                 {
                     result = res1;
                 }
-                if (res2 != Result.ResultOk)
+                if (res2 != Result.SUCCESS)
                 {
                     result = res2;
                 }
@@ -160,7 +160,7 @@ namespace DalteVio
         public Result RefreshInputStatus()
         {
             Result result = StartComm();
-            if (result == Result.ResultOk)
+            if (result == Result.SUCCESS)
             {
                 debug = new CDebugLog("CModbusRegisters.log");
                 debug.WriteString("RefreshInputStatus id " + modbusId.ToString());
@@ -172,7 +172,7 @@ namespace DalteVio
         public Result RefreshInputRegisters()
         {
             Result result = StartComm();
-            if (result == Result.ResultOk)
+            if (result == Result.SUCCESS)
             {
                 debug = new CDebugLog("CModbusRegisters.log");
                 debug.WriteString("RefreshInputRegisters id " + modbusId.ToString());
@@ -184,7 +184,7 @@ namespace DalteVio
         public Result RefreshHoldingRegisters()
         {
             Result result = StartComm();
-            if (result == Result.ResultOk)
+            if (result == Result.SUCCESS)
             {
                 debug = new CDebugLog("CModbusRegisters.log");
                 debug.WriteString("RefreshHoldingRegisters id " + modbusId.ToString());
@@ -196,7 +196,7 @@ namespace DalteVio
         public Result RefreshCoils()
         {
             Result result = StartComm();
-            if (result == Result.ResultOk)
+            if (result == Result.SUCCESS)
             {
                 debug = new CDebugLog("CModbusRegisters.log");
                 debug.WriteString("RefreshCoils id " + modbusId.ToString());
@@ -207,7 +207,7 @@ namespace DalteVio
         }
         Result RefreshCoilsAction()
         {
-            Result result = Result.Unknown;
+            Result result = Result.INIT;
             // Bit reads use a buffer of 2000, which covers the largest run built here (100).
             bool[] coils = new bool[2000];
             int i, j;
@@ -220,7 +220,7 @@ namespace DalteVio
                     // when every try failed, and only the result of the last run is returned.
                     result = mbCtrl.ReadCoils(modbusId, con.start, con.quantity, coils); i++;
                     debug.WriteString("ReadCoils: " + result.ToString() + " retry: " + i.ToString());
-                } while ((result != Result.ResultOk) && (i < retries));
+                } while ((result != Result.SUCCESS) && (i < retries));
                 for (j = 0; j < con.quantity; j++)
                     UpdateVal((ushort)(con.start + j), modbusRegisterType.COIL, coils[j]);
             }
@@ -228,7 +228,7 @@ namespace DalteVio
         }
         Result RefreshInputStatusAction()
         {
-            Result result = Result.Unknown;
+            Result result = Result.INIT;
             bool[] inStats = new bool[2000];
             int i, j;
             foreach (readinterval con in readInputList)
@@ -238,11 +238,11 @@ namespace DalteVio
                 {
                     result = mbCtrl.ReadDiscreteInputs(modbusId, con.start, con.quantity, inStats); i++;
                     debug.WriteString("ReadDiscreteInputs: " + result.ToString() + " retry: " + i.ToString());
-                    if (result != Result.ResultOk)
+                    if (result != Result.SUCCESS)
                     {
                         debug.WriteString(" - start: " + con.start.ToString() + " quant: " + con.quantity.ToString());
                     }
-                } while ((result != Result.ResultOk) && (i < retries));
+                } while ((result != Result.SUCCESS) && (i < retries));
                 for (j = 0; j < con.quantity; j++)
                     UpdateVal((ushort)(con.start + j), modbusRegisterType.INPUT_STATUS, inStats[j]);
             }
@@ -250,7 +250,7 @@ namespace DalteVio
         }
         Result RefreshInputRegistersAction()
         {
-            Result result = Result.Unknown;
+            Result result = Result.INIT;
             // Register buffers hold 125 values, above the largest register run of 10.
             short[] ireg = new short[125];
             int i, j;
@@ -261,7 +261,7 @@ namespace DalteVio
                 {
                     result = mbCtrl.ReadInputRegisters(modbusId, con.start, con.quantity, ireg); i++;
                     debug.WriteString("ReadInputRegisters: " + result.ToString() + " retry: " + i.ToString());
-                } while ((result != Result.ResultOk) && (i < retries));
+                } while ((result != Result.SUCCESS) && (i < retries));
                 for (j = 0; j < con.quantity; j++)
                     UpdateVal((ushort)(con.start + j), modbusRegisterType.INPUT_REGISTER, ireg[j]);
             }
@@ -269,7 +269,7 @@ namespace DalteVio
         }
         Result RefreshHoldingRegistersAction()
         {
-            Result result = Result.Unknown;
+            Result result = Result.INIT;
             short[] hreg = new short[125];
             int i, j;
             foreach (readinterval con in readHRegList)
@@ -279,7 +279,7 @@ namespace DalteVio
                 {
                     result = mbCtrl.ReadHoldingRegisters(modbusId, con.start, con.quantity, hreg); i++;
                     debug.WriteString("ReadHoldingRegisters: " + result.ToString() + " retry: " + i.ToString());
-                } while ((result != Result.ResultOk) && (i < retries));
+                } while ((result != Result.SUCCESS) && (i < retries));
                 for (j = 0; j < con.quantity; j++)
                     UpdateVal((ushort)(con.start + j), modbusRegisterType.HOLDING_REGISTER, hreg[j]);
             }
@@ -408,13 +408,13 @@ namespace DalteVio
             // Returns 0 if the read fails, leaving the item unchanged.
             short retVal = 0;
             Result result = StartComm();
-            if (result == Result.ResultOk)
+            if (result == Result.SUCCESS)
             {
                 switch (item.MB_Type)
                 {
                     case modbusRegisterType.COIL:
                         bool[] coil = new bool[2];
-                        if (mbCtrl.ReadCoils(modbusId, item.Address, 1, coil) == Result.ResultOk)
+                        if (mbCtrl.ReadCoils(modbusId, item.Address, 1, coil) == Result.SUCCESS)
                         {
                             retVal = Convert.ToInt16(coil[0]);
                             item.UpdateValue(coil[0]);
@@ -422,7 +422,7 @@ namespace DalteVio
                         break;
                     case modbusRegisterType.INPUT_STATUS:
                         bool[] disc = new bool[2];
-                        if (mbCtrl.ReadDiscreteInputs(modbusId, item.Address, 1, disc) == Result.ResultOk)
+                        if (mbCtrl.ReadDiscreteInputs(modbusId, item.Address, 1, disc) == Result.SUCCESS)
                         {
                             retVal = Convert.ToInt16(disc[0]);
                             item.UpdateValue(disc[0]);
@@ -430,7 +430,7 @@ namespace DalteVio
                         break;
                     case modbusRegisterType.INPUT_REGISTER:
                         short[] indReg = new short[2];
-                        if (mbCtrl.ReadInputRegisters(modbusId, item.Address, 1, indReg) == Result.ResultOk)
+                        if (mbCtrl.ReadInputRegisters(modbusId, item.Address, 1, indReg) == Result.SUCCESS)
                         {
                             retVal = indReg[0];
                             item.UpdateValue(indReg[0]);
@@ -438,7 +438,7 @@ namespace DalteVio
                         break;
                     case modbusRegisterType.HOLDING_REGISTER:
                         short[] halfReg = new short[2];
-                        if (mbCtrl.ReadHoldingRegisters(modbusId, item.Address, 1, halfReg) == Result.ResultOk)
+                        if (mbCtrl.ReadHoldingRegisters(modbusId, item.Address, 1, halfReg) == Result.SUCCESS)
                         {
                             retVal = halfReg[0];
                             item.UpdateValue(halfReg[0]);
@@ -472,7 +472,7 @@ namespace DalteVio
             string[] waitid = { "GIL_E_BMS_BAUDRATE_S16", "GIL_E_BMS_PARITY_S16", "GIL_N_BMS_STOPBITS_S16" };
             List<string> waitList = new List<string>(waitid);
             Result result = StartComm();
-            if (result == Result.ResultOk)
+            if (result == Result.SUCCESS)
             {
                 foreach (CmodbusItem mbItem in modbusItems)
                 {
@@ -486,14 +486,14 @@ namespace DalteVio
                         // The first failed write stops the loop and is returned; items not yet
                         // written keep their changed flag for a later attempt.
                         result = WriteItemOnModbus(mbItem);
-                        if (result != Result.ResultOk)
+                        if (result != Result.SUCCESS)
                             break;
                     }
                 }
                 foreach (CmodbusItem mbItem in waittowrite)
                 {
                     result = WriteItemOnModbus(mbItem);
-                    if (result != Result.ResultOk)
+                    if (result != Result.SUCCESS)
                         break;
                 }
             }
@@ -521,13 +521,13 @@ namespace DalteVio
             }
             // This always reports success; it only selects the target and never opens or tests the
             // port.
-            return Result.ResultOk;
+            return Result.SUCCESS;
         }
         Result WriteItemOnModbus(CmodbusItem item)
         {
             // Only coils and holding registers are writable; other types report NotSupported and
             // keep their changed flag.
-            Result result = Result.NotSupported;
+            Result result = Result.NOT_AVAILABLE;
             switch (item.MB_Type)
             {
                 case modbusRegisterType.COIL:
@@ -541,7 +541,7 @@ namespace DalteVio
                     result = mbCtrl.WriteMultipleRegisters(modbusId, item.Address, 1, hreg);
                     break;
             }
-            if (result == Result.ResultOk)
+            if (result == Result.SUCCESS)
                 item.ResetChanged();
             return result;
         }
@@ -856,7 +856,7 @@ namespace DalteVio
                 idHreg = new short[16];
                 // The 16 name registers are read in one request and assumed to lie at consecutive
                 // addresses starting at the first name register.
-                if (mbCtrl.ReadHoldingRegisters(modbusId, mbItem.Address, 16, idHreg) == Result.ResultOk)
+                if (mbCtrl.ReadHoldingRegisters(modbusId, mbItem.Address, 16, idHreg) == Result.SUCCESS)
                 {
                     for (int i = 0; i < 16; i++)
                     {
@@ -903,7 +903,7 @@ namespace DalteVio
                 idIreg = new short[10];
                 // Serial words come in reverse order: word 8 is printed first, joined by dashes,
                 // each as four hex digits.
-                if (mbCtrl.ReadInputRegisters(modbusId, mbItem.Address, 8, idIreg) == Result.ResultOk)
+                if (mbCtrl.ReadInputRegisters(modbusId, mbItem.Address, 8, idIreg) == Result.SUCCESS)
                 {
                     for (int i = 0; i < 8; i++)
                     {

@@ -29,7 +29,7 @@ namespace DalteVio
                 return;
 
             // Updates the modbus registers between the active device and the "in memory" registers in the dll.
-            if (activeChildRegulator.modbRegisters.RefreshAll() != Result.OK)
+            if (activeChildRegulator.modbRegisters.RefreshAll() != Result.SUCCESS)
             {
                 checkBoxStatusTabUpdate.Checked = false;
                 return;
@@ -287,7 +287,7 @@ namespace DalteVio
             }
             // Updates the registers between the "active in memory" registers and the soon displayed registers
             dataGridView1.Rows.Clear();
-            if (activeChildRegulator.modbRegisters.RefreshAll() == Result.OK)
+            if (activeChildRegulator.modbRegisters.RefreshAll() == Result.SUCCESS)
             {
                 activeChildRegulator.modbRegisters.FillDataGrid(dataGridView1, checkBoxCoils.Checked, checkBoxInputs.Checked, checkBoxIRegisters.Checked, checkBoxHRegisters.Checked);
             }
@@ -393,7 +393,7 @@ namespace DalteVio
             }
 
             Result retVal = activeChildRegulator.modbRegisters.RefreshHoldingRegisters();
-            if (retVal != Result.OK)
+            if (retVal != Result.SUCCESS)
             {
                 MessageBox.Show("Error reading values, please read again.\n" + retVal.ToString(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -904,7 +904,7 @@ namespace DalteVio
                     timerPollDevice.Interval = connectedCheckInterval;
                     labelDeviceNotConnected.Visible = false;
                     deviceConnected++;
-                    if (activeChildRegulator.modbRegisters.RefreshInputRegisters() == Result.OK)
+                    if (activeChildRegulator.modbRegisters.RefreshInputRegisters() == Result.SUCCESS)
                     {
                         if (activeChildRegulator.modbRegisters.GetVal("GIL_N_SW_REV_S16") < latestSwRev)
                         {
@@ -928,7 +928,7 @@ namespace DalteVio
                     {
                         modbusControl1.ModbusForward = (byte)i;
                         Result res = modbusControl1.ReadInputRegisters(activeChildRegulator.ModbusId, 2, 1, volt);
-                        if (res == Result.OK)
+                        if (res == Result.SUCCESS)
                         {
                             if (volt[0] < latestSMSwRev)
                             {

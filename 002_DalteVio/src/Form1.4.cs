@@ -228,14 +228,14 @@ namespace DalteVio
                     activeChildRegulator.modbRegisters.SetVal("GIL_E_HEATTYPE_S16", Convert.ToInt16(checkBoxRadiatorheat.Checked));
 
                     Result writeOK = activeChildRegulator.modbRegisters.WriteChangedRegisters();
-                    if (writeOK == Result.OK)
+                    if (writeOK == Result.SUCCESS)
                     {
                         // Controller type is written in a second pass, only after every other
                         // register was accepted, so a failed first write never leaves the unit
                         // switched to a new role with incomplete settings.
                         activeChildRegulator.modbRegisters.SetVal("GIL_E_CONTROLLER_TYPE_S16", Convert.ToInt16(comboBoxControllerType.SelectedIndex));
                         writeOK = activeChildRegulator.modbRegisters.WriteChangedRegisters();
-                        if (writeOK == Result.OK)
+                        if (writeOK == Result.SUCCESS)
                         {
                             // if baudarate/parity/stopbits changed, PC is lost.... need to set it up
                             updateControllerCommunicatonSettings(activeChildRegulator);
@@ -260,7 +260,7 @@ namespace DalteVio
                             // command.
                             activeChildRegulator.modbRegisters.SetVal("GIL_N_SAVE_SETTINGS_S16", 2222);
                             writeOK = activeChildRegulator.modbRegisters.WriteChangedRegisters();
-                            if (writeOK == Result.OK)
+                            if (writeOK == Result.SUCCESS)
                             {
                                 activeChildRegulator.modbRegisters.SetVal("GIL_N_SAVE_SETTINGS_S16", 0);
 
@@ -277,7 +277,7 @@ namespace DalteVio
 
                     // Reached with a failed result from any of the three writes; if all succeeded
                     // writeOK is still OK and nothing is shown.
-                    if (writeOK != Result.OK)
+                    if (writeOK != Result.SUCCESS)
                         MessageBox.Show("Write to register failed", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
 
@@ -348,13 +348,13 @@ namespace DalteVio
             switch (parityVal)
             {
                 case 0:
-                    parity = Parity.EVEN;
+                    parity = Parity.Even;
                     break;
                 case 1:
-                    parity = Parity.ODD;
+                    parity = Parity.Odd;
                     break;
                 default:
-                    parity = Parity.NO;
+                    parity = Parity.None;
                     break;
             }
             return parity;
@@ -626,14 +626,14 @@ namespace DalteVio
                         System.Threading.Thread.Sleep(1500);
                     }
 
-                    modbusControl1.Mode = Mode.SLAVE;
+                    modbusControl1.Mode = Mode.Slave;
                     modbusControl1.HmiSlave = true;
                     this.selectBaudrate.Text = "38400";
                     // Slave mode forces 38400 baud, no parity and one stop bit, matching the fixed
                     // settings passed to MakeUrcRegulator and SearchForSlaves.
                     modbusControl1.BaudRate = 38400;
                     this.selectParity.Text = "None";
-                    modbusControl1.Parity = Parity.NO;
+                    modbusControl1.Parity = Parity.None;
                     modbusControl1.StopBits = 1;
                     // A longer response timeout than the 100 ms used in master mode.
                     modbusControl1.ResponseTimeout = 300;
@@ -668,7 +668,7 @@ namespace DalteVio
                 timerConnected.Enabled = false;
                 modbusControl1.Close();
                 modbusControl1.HmiSlave = false;
-                modbusControl1.Mode = Mode.MASTER;
+                modbusControl1.Mode = Mode.Master;
                 modbusControl1.ResponseTimeout = 100;
 
                 checkBoxSlaveMode.BackColor = System.Drawing.SystemColors.Window;
@@ -742,7 +742,7 @@ namespace DalteVio
             {
                 res = modbusControl1.GetDevicesOnBus(listOfDevices, out nrDevicesFound);
                 tryCounter++;
-            } while ((res != Result.OK) && (tryCounter < 5));
+            } while ((res != Result.SUCCESS) && (tryCounter < 5));
 
             // Loop through detected devices.....
             for (byte i = 0; i < nrDevicesFound; i++)
@@ -760,14 +760,14 @@ namespace DalteVio
                     {
                         res = modbusControl1.ReadHoldingRegisters(listOfDevices[i], (UInt16)17, (UInt16)8, holdingRegs);
                         tryCounter++;
-                    } while ((res != Result.OK) && (tryCounter < 5));
+                    } while ((res != Result.SUCCESS) && (tryCounter < 5));
 
                     tryCounter = 0;
                     do
                     {
                         res = modbusControl1.ReadInputRegisters(listOfDevices[i], (UInt16)0, (UInt16)5, inputRegs);
                         tryCounter++;
-                    } while ((res != Result.OK) && (tryCounter < 5));
+                    } while ((res != Result.SUCCESS) && (tryCounter < 5));
 
                     // A device is accepted as a slave only when input register 0 reads 19, holding
                     // register 17 reads 15 and holding register 24 reads 1.

@@ -180,7 +180,7 @@ namespace DalteVio
             {
                 this.activeChildRegulator.modbRegisters.SetVal("GIL_N_BMS_MODBUS_ID_S16", (short)GlobalVar.indialogresult);
                 WSMBS.Result res = this.activeChildRegulator.modbRegisters.WriteChangedRegisters();
-                if (res == WSMBS.Result.OK)
+                if (res == WSMBS.Result.SUCCESS)
                 {
                     // The local id is updated only after the controller accepted the write, so the
                     // tree and later requests use the new address.
@@ -290,7 +290,7 @@ namespace DalteVio
                 {
                     // Bus scanning only happens after this coil write succeeds. Each read below is
                     // forwarded through the controller to the address in ModbusForward.
-                    if (SendModbMStop(true) == WSMBS.Result.OK)
+                    if (SendModbMStop(true) == WSMBS.Result.SUCCESS)
                     {
                         ShowWaitMessage("Scanning bus...",false);   
                         Thread.Sleep(1000);
@@ -305,7 +305,7 @@ namespace DalteVio
                             Thread.Sleep(100);
                             modbusControl1.ModbusForward = slaveId;
                             r = this.modbusControl1.ReadInputRegisters(activeChildRegulator.ModbusId, 0, 3, data);
-                            if (r == Result.OK)
+                            if (r == Result.SUCCESS)
                             {
                                 if (data[0] == 21)
                                 {
@@ -351,7 +351,7 @@ namespace DalteVio
                             modbusControl1.ModbusForward = (byte)body[i];
                             r = this.modbusControl1.ReadInputRegisters(activeChildRegulator.ModbusId, 0, 1, data);
 
-                            if (r == Result.OK)
+                            if (r == Result.SUCCESS)
                             {
                                 msg += "Pressure sensor with SW version " + Convert.ToString(Convert.ToDecimal(data[0]) / 100) + " and id set to " + Convert.ToString(i, 16) + " found.\r\n";
                                 slaveBus += "\r\n - Pressure sensor with id set to " + Convert.ToString(i, 16) + ".";
@@ -365,7 +365,7 @@ namespace DalteVio
                         Thread.Sleep(100);
                         modbusControl1.ModbusForward = (byte)110;
                         r = this.modbusControl1.ReadInputRegisters(activeChildRegulator.ModbusId, 0, 4, data);
-                        if (r == Result.OK)
+                        if (r == Result.SUCCESS)
                         {
                             // A reply only counts as a VOC sensor when data[0] is 22. The same
                             // 10-element buffer is reused by every probe, and no read asks for
@@ -390,7 +390,7 @@ namespace DalteVio
                                 Thread.Sleep(100);
                                 modbusControl1.ModbusForward = slaveId;
                                 r = this.modbusControl1.ReadInputRegisters(activeChildRegulator.ModbusId, 0, 3, data);
-                                if (r == Result.OK)
+                                if (r == Result.SUCCESS)
                                 {
                                     if (data[0] == 19)
                                     {
@@ -413,7 +413,7 @@ namespace DalteVio
                     // no limit until the write succeeds, so this method does not return while the
                     // controller refuses it. It also runs when the first SendModbMStop call
                     // failed, in which case msg stays empty.
-                    while (SendModbMStop(false) != WSMBS.Result.OK)
+                    while (SendModbMStop(false) != WSMBS.Result.SUCCESS)
                     {
                         Thread.Sleep(200);
                     }

@@ -426,9 +426,9 @@ namespace DalteVio
                             // requests.
                             modbusControl1.ResponseTimeout = 100;
                             Result r = modbusControl1.Open();
-                            if (r != WSMBS.Result.Success)
+                            if (r != WSMBS.Result.SUCCESS)
                             {
-                                if (r == WSMBS.Result.PortError)
+                                if (r == WSMBS.Result.NOT_AVAILABLE)
                                 {
                                     listBox1.Items.Add(comport + " is not avalible (used by other program)");
                                 }
@@ -566,7 +566,7 @@ namespace DalteVio
                                         #endregion
                                         #region case 6 = Adapt Regulator
                                         case 6:
-                                            if (modbusControl1.ReadInputRegisters(MBidSearch[foundController], 17, 1, pID) == WSMBS.Result.Success)
+                                            if (modbusControl1.ReadInputRegisters(MBidSearch[foundController], 17, 1, pID) == WSMBS.Result.SUCCESS)
                                             {
                                                 PrintFoundDevice((byte)MBidSearch[foundController], "Adapt", Convert.ToString(readArray3[0]), comport, BPS, parity, stopbits);
                                                 listBox1.Items.Add(" ");
@@ -623,10 +623,10 @@ namespace DalteVio
                                                 // parent.
                                                 modbusControl1.ModbusForward = mid;
                                                 Result res = modbusControl1.ReadHoldingRegisters(TempReg.ModbusId, 0, 1, macAddress);
-                                                if (res == Result.Success)
+                                                if (res == Result.SUCCESS)
                                                 {
                                                     res = modbusControl1.ReadInputRegisters(TempReg.ModbusId, 17, 1, serialNo);
-                                                    if (res == Result.Success)
+                                                    if (res == Result.SUCCESS)
                                                     {
                                                         // The child's family (register 0) picks where its
                                                         // program number is read; any other family is forced
@@ -653,12 +653,12 @@ namespace DalteVio
                                                             case 4:
                                                             case 5:
                                                             default:
-                                                                res = WSMBS.Result.PortError;
+                                                                res = WSMBS.Result.NOT_AVAILABLE;
                                                                 break;
                                                                 #endregion
                                                         }
                                                         #region Get res value and add child to parent
-                                                        if (res == WSMBS.Result.Success)
+                                                        if (res == WSMBS.Result.SUCCESS)
                                                         {
                                                             //Finc ModuBus ID of parent controller
                                                             int index = 0;
