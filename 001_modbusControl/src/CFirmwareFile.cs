@@ -119,7 +119,7 @@ namespace modbusControl
 
         /// <summary>
         /// Returns the next block of up to 128 bytes and advances. After a short block, the next
-        /// call returns EndOfFile once and resets the flag.
+        /// call returns EOF once and resets the flag; after the last full block it returns EOF.
         /// </summary>
         internal Result GetNextData(out uint address, out byte quantity, byte[] data)
         {
@@ -137,9 +137,11 @@ namespace modbusControl
             {
                 return Result.FILEOPEN;
             }
+            // An image that is an exact multiple of 128 ends after its last full block.
+            if ((flashAddress - flashStartAddress) == flashMirror.Length)
+                return Result.EOF;
 
-            // The last block is shortened to what remains. If the image size is an exact multiple
-            // of 128, a zero-length block is returned before EndOfFile.
+            // The last block is shortened to what remains.
             if ((flashMirror.Length - (address - flashStartAddress)) < FILE_QUANTITY)
                 quantity = (byte)(flashMirror.Length - (flashAddress - flashStartAddress));
 
