@@ -2,19 +2,11 @@
 # Builds everything and runs the tests under Mono on a virtual display; installs what it needs.
 set -e
 cd "$(dirname "$0")"
-
-PACKAGES="mono-devel libgdiplus libmono-system-windows-forms4.0-cil libmono-i18n4.0-all xvfb xauth fonts-dejavu-core socat gcc"
-if ! dpkg -s $PACKAGES > /dev/null 2>&1; then
-    apt-get update
-    apt-get install -y $PACKAGES
-fi
-
-gcc -shared -fPIC -o stubs/ptyshim.so stubs/ptyshim.c -ldl
-dotnet build DalteVio.sln
+bash build.sh
 
 RUNNER="$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 set +e
-LD_PRELOAD="$PWD/stubs/ptyshim.so" xvfb-run -a mono "$RUNNER" tests/bin/Debug/net48/Tests.dll -parallel none -xml tests/bin/results.xml "$@"
+LANG=sv_SE.UTF-8 MONO_IOMAP=all LD_PRELOAD="$PWD/stubs/ptyshim.so" xvfb-run -a mono "$RUNNER" tests/bin/Debug/net48/Tests.dll -parallel none -xml tests/bin/results.xml "$@"
 status=$?
 set -e
 python3 - <<'PY'

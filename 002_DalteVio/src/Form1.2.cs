@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.IO;
 using WSMBS;
-using WSMBS_Zenrilix;
 using System.Threading;
 namespace DalteVio
 {

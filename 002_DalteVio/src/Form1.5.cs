@@ -7,7 +7,6 @@ using WSMBS;
 using System.Windows.Forms;
 using System.Threading;
 
-using WSMBS_Zenrilix; //used for updates
 
 using Ionic.Zip;
 

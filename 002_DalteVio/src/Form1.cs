@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.IO;
 using System.Windows.Forms; using WSMBS;
-using GSH;
 using DalteVio.Properties;
 
 
@@ -13,6 +12,124 @@ namespace DalteVio
 {
     public partial class Form1 : Form
     {
+        #region Fields and start
+
+        /// <summary>
+        /// Addresses 1 up to MaxMBid - 1 are searched.
+        /// </summary>
+        const int MaxMBid = 248;
+        const string INI_FILE = "DalteVio.ini";
+
+        private List<Regulator> result_Regulator = new List<Regulator>();
+        private Regulator activeChildRegulator;
+        private Regulator activeParentRegulator;
+        private byte[] MBidSearch = new byte[MaxMBid];
+        private byte MBid;
+        private byte MBidparent;
+        private bool m_stop;
+        private string parity = "";
+        private string Timestamp_date = "";
+        private string Timestamp_time = "";
+
+        private user activeUser = user.NONE;
+        private string userName;
+        private string passWord;
+
+        private bool blockChangeEvent;
+        private bool updating;
+        private string dgRowVal;
+
+        private string dataPath = "";
+        private string logPath = "";
+        private string parameterFile;
+        private string partNumber = "";
+        private string moveTypeRoomPath = "";
+        private string lastUsedTypeRoomFile = "";
+        private string ftpHost = "";
+        private string ftpUser = "";
+        private string ftpPassword = "";
+        private bool boostDownload;
+
+        private string latestUrcCsvFile = "";
+        private string latestUrcFirmwareFile = "";
+        private string latestUrcSMFirmwareFile = "";
+        private short latestSwRev;
+        private short latestSMSwRev;
+        private int connectedCheckInterval = 2000;
+        private int connectedCheckTimes = 3;
+        private int deviceConnected;
+
+        private List<string> printStrings = new List<string>();
+        private Font printFont;
+
+        /// <summary>
+        /// Functions of the digital and analog outputs, by the value the output register holds.
+        /// </summary>
+        private List<ComboMember> ListDoutCombo = new List<ComboMember>
+        {
+            new ComboMember("Not used", 0),
+            new ComboMember("Cooling valve", 1),
+            new ComboMember("Electrical heating", 2),
+            new ComboMember("Function RH, M5", 3),
+            new ComboMember("Function RH, M6", 4),
+            new ComboMember("Heating valve", 14),
+            new ComboMember("Function C", 15)
+        };
+        private List<ComboMember> ListAoutCombo = new List<ComboMember>
+        {
+            new ComboMember("Not used", 0)
+        };
+
+        public Form1()
+        {
+            InitializeComponent();
+
+            foreach (string iniLine in File.ReadAllLines(IniFile()))
+            {
+                ParseIniLine(iniLine);
+            }
+            FillComboOutput(comboBoxDO1, ListDoutCombo);
+            FillComboOutput(comboBoxDO2, ListDoutCombo);
+            FillComboOutput(comboBoxDO3, ListDoutCombo);
+            FillComboOutput(comboBoxAO1, ListAoutCombo);
+            FillComboOutput(comboBoxAO2, ListAoutCombo);
+            FillComboOutput(comboBoxAO3, ListAoutCombo);
+            for (int id = 1; id < MaxMBid; id++)
+            {
+                selectMBid.Items.Add(id.ToString());
+            }
+            comboBoxUnits.SelectedIndex = GlobalVar.units;
+        }
+
+        /// <summary>
+        /// The settings file beside the executable.
+        /// </summary>
+        private static string IniFile()
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, INI_FILE);
+        }
+
+        /// <summary>
+        /// Writes the UNITS line of the settings file, adding it when missing.
+        /// </summary>
+        private void WriteUnitsToIni()
+        {
+            List<string> iniLines = new List<string>(File.ReadAllLines(IniFile()));
+            int index = iniLines.FindIndex(line => line.Split('=')[0].ToUpper() == "UNITS");
+            string unitsLine = "UNITS=" + GlobalVar.units;
+            if (index < 0)
+            {
+                iniLines.Add(unitsLine);
+            }
+            else
+            {
+                iniLines[index] = unitsLine;
+            }
+            File.WriteAllLines(IniFile(), iniLines);
+        }
+
+        #endregion
+
         /// <summary>
         /// when INI files are read parse each line and handle read line
         /// </summary>
@@ -66,6 +183,15 @@ namespace DalteVio
                         // A value that is not a number falls back to 0.
                         GlobalVar.units = 0;// metric units
                     }
+                    break;
+                case "FTPHOST":
+                    ftpHost = lineSplit[1];
+                    break;
+                case "FTPUSER":
+                    ftpUser = lineSplit[1];
+                    break;
+                case "FTPPASSWORD":
+                    ftpPassword = lineSplit[1];
                     break;
                 case "MOVE_TYPE_ROOM":
                     this.moveTypeRoomPath = lineSplit[1];

@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DalteVio;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Forms on two threads at once crash Mono: every test that creates one runs in this collection.
+    /// </summary>
+    [CollectionDefinition("Forms", DisableParallelization = true)]
+    public class FormsCollection
+    {
+    }
+
+    /// <summary>
+    /// The program as a user starts it: Form1 from its INI, in a scratch working folder with a copy
+    /// of the data folder, and with the device stand-in on the port Port when started with bus
+    /// arguments. Message boxes are answered and their texts kept in Messages.
+    /// </summary>
+    sealed class TestApp : IDisposable
+    {
+        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        /// <summary>
+        /// A name that SerialPort.GetPortNames lists, so that the program can choose it.
+        /// </summary>
+        public const string Port = "/dev/ttyUSB7";
+
+        public readonly Form1 Form;
+        public readonly string WorkDir;
+        public readonly List<string> Messages = new List<string>();
+        public DialogResult Answer = DialogResult.Yes;
+        readonly string startDir = Environment.CurrentDirectory;
+        readonly string iniText = File.ReadAllText(Ini);
+        readonly System.Windows.Forms.Timer dialogTimer = new System.Windows.Forms.Timer { Interval = 50 };
+        readonly Dictionary<FileDialog, string[]> fileAnswers = new Dictionary<FileDialog, string[]>();
+        Process socat;
+        Process standIn;
+
+        public static string Ini
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DalteVio.ini"); }
+        }
+
+        public TestApp(params string[] bus)
+        {
+            WorkDir = Path.Combine(Path.GetTempPath(), "app" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(WorkDir);
+            CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"), Path.Combine(WorkDir, "data"));
+            Environment.CurrentDirectory = WorkDir;
+            if (bus.Length > 0)
+                StartBus(bus);
+
+            dialogTimer.Tick += AnswerDialogs;
+            dialogTimer.Start();
+            Form = new Form1();
+            Form.Show();
+            Application.DoEvents();
+        }
+
+        public string Data(string file)
+        {
+            return Path.Combine(WorkDir, "data", file);
+        }
+
+        static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+        }
+
+        void StartBus(string[] bus)
+        {
+            string far = Path.Combine(WorkDir, "bus");
+            socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + Port + " pty,raw,echo=0,link=" + far) { UseShellExecute = false });
+            for (int i = 0; i < 100 && !(File.Exists(Port) && File.Exists(far)); i++)
+                Thread.Sleep(20);
+            string standInExe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/BusStandIn/bin/Debug/net48/BusStandIn.exe"));
+            string args = string.Join(" ", new[] { standInExe, far, Data("URC1_0125.csv") }.Concat(bus.Where(a => a != "")).Select(a => "\"" + a + "\""));
+            standIn = Process.Start(new ProcessStartInfo("mono", args) { UseShellExecute = false, RedirectStandardOutput = true });
+            standIn.StandardOutput.ReadLine();
+        }
+
+        #region Reaching into the form
+
+        public T Get<T>(string field)
+        {
+            return (T)typeof(Form1).GetField(field, Private).GetValue(Form);
+        }
+
+        public void Set(string field, object value)
+        {
+            typeof(Form1).GetField(field, Private).SetValue(Form, value);
+        }
+
+        public object Call(string method, params object[] args)
+        {
+            return typeof(Form1).GetMethods(Private).Single(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(Form, args);
+        }
+
+        /// <summary>
+        /// Clicks a button, menu item or label through its Click handlers as the designer wired them.
+        /// </summary>
+        public void Click(string field)
+        {
+            object control = typeof(Form1).GetField(field, Private).GetValue(Form);
+            control.GetType().GetMethod("OnClick", Private, null, new[] { typeof(EventArgs) }, null).Invoke(control, new object[] { EventArgs.Empty });
+            Application.DoEvents();
+        }
+
+        public void LogIn(string user, string password)
+        {
+            Get<TextBox>("textBoxUser").Text = user;
+            Get<TextBox>("textBoxPassw").Text = password;
+            Click("buttonLogin");
+        }
+
+        /// <summary>
+        /// Chooses the stand-in's port, as a user does on the connection settings tab.
+        /// </summary>
+        public void ChoosePort()
+        {
+            ComboBox ports = Get<ComboBox>("selectComport");
+            typeof(ComboBox).GetMethod("OnDropDown", Private).Invoke(ports, new object[] { EventArgs.Empty });
+            ports.SelectedItem = Port;
+        }
+
+        /// <summary>
+        /// Pumps messages until the condition holds, failing after the timeout.
+        /// </summary>
+        public void WaitFor(Func<bool> condition, int timeoutMs = 10000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.ElapsedMilliseconds < timeoutMs, "timed out");
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        #endregion
+
+        #region Dialogs
+
+        /// <summary>
+        /// The next time the dialog shows, it is answered OK with these files.
+        /// </summary>
+        public void AnswerFileDialog(string dialogField, params string[] files)
+        {
+            fileAnswers[Get<FileDialog>(dialogField)] = files;
+        }
+
+        void AnswerDialogs(object sender, EventArgs e)
+        {
+            foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
+            {
+                if (open.GetType().Name == "MessageBoxForm" && open.Visible)
+                {
+                    Messages.Add((string)open.GetType().GetField("msgbox_text", Private).GetValue(open));
+                    MessageBoxButtons buttons = (MessageBoxButtons)open.GetType().GetField("msgbox_buttons", Private).GetValue(open);
+                    open.DialogResult = buttons == MessageBoxButtons.OK ? DialogResult.OK : Answer;
+                }
+            }
+            foreach (FileDialog dialog in fileAnswers.Keys.ToArray())
+            {
+                Form form = (Form)typeof(FileDialog).GetField("form", Private).GetValue(dialog);
+                if (form != null && form.Visible)
+                {
+                    string[] files = fileAnswers[dialog];
+                    fileAnswers.Remove(dialog);
+                    ComboBox fileName = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Private).GetValue(dialog);
+                    fileName.Text = files.Length == 1 ? files[0] : string.Join(" ", files.Select(f => "\"" + f + "\""));
+                    typeof(FileDialog).GetMethod("OnClickOpenSaveButton", Private).Invoke(dialog, new object[] { this, EventArgs.Empty });
+                }
+            }
+        }
+
+        #endregion
+
+        public void Dispose()
+        {
+            Form.Close();
+            Form.Dispose();
+            dialogTimer.Dispose();
+            if (standIn != null)
+            {
+                standIn.Kill();
+                standIn.WaitForExit();
+                socat.Kill();
+                socat.WaitForExit();
+            }
+            File.WriteAllText(Ini, iniText);
+            GlobalVar.units = 0;
+            Environment.CurrentDirectory = startDir;
+            Directory.Delete(WorkDir, true);
+        }
+    }
+}
