@@ -48,14 +48,14 @@ namespace Tests
             get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DalteVio.ini"); }
         }
 
-        public TestApp(params string[] bus)
+        public TestApp(bool bus = false, params string[] standInArgs)
         {
             WorkDir = Path.Combine(Path.GetTempPath(), "app" + Guid.NewGuid().ToString("N").Substring(0, 8));
             Directory.CreateDirectory(WorkDir);
             CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"), Path.Combine(WorkDir, "data"));
             Environment.CurrentDirectory = WorkDir;
-            if (bus.Length > 0)
-                StartBus(bus);
+            if (bus)
+                StartBus(standInArgs);
 
             dialogTimer.Tick += AnswerDialogs;
             dialogTimer.Start();
@@ -83,7 +83,7 @@ namespace Tests
             for (int i = 0; i < 100 && !(File.Exists(Port) && File.Exists(far)); i++)
                 Thread.Sleep(20);
             string standInExe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/BusStandIn/bin/Debug/net48/BusStandIn.exe"));
-            string args = string.Join(" ", new[] { standInExe, far, Data("URC1_0125.csv") }.Concat(bus.Where(a => a != "")).Select(a => "\"" + a + "\""));
+            string args = string.Join(" ", new[] { standInExe, far, Data("URC1_0125.csv") }.Concat(bus).Select(a => "\"" + a + "\""));
             standIn = Process.Start(new ProcessStartInfo("mono", args) { UseShellExecute = false, RedirectStandardOutput = true });
             standIn.StandardOutput.ReadLine();
         }
@@ -130,6 +130,61 @@ namespace Tests
             ComboBox ports = Get<ComboBox>("selectComport");
             typeof(ComboBox).GetMethod("OnDropDown", Private).Invoke(ports, new object[] { EventArgs.Empty });
             ports.SelectedItem = Port;
+        }
+
+        /// <summary>
+        /// Runs the action once on the UI thread as soon as the condition holds, also while a
+        /// handler that pumps messages is running.
+        /// </summary>
+        public void When(Func<bool> condition, Action action)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                if (condition())
+                {
+                    timer.Dispose();
+                    action();
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Selects the device of the tree node with this text.
+        /// </summary>
+        public void Select(string node)
+        {
+            TreeView tree = Get<TreeView>("treeDevices");
+            tree.SelectedNode = tree.Nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())).Single(n => n.Text == node);
+            Application.DoEvents();
+        }
+
+        public void Tab(string page)
+        {
+            Get<TabControl>("tabControl1").SelectedTab = Get<TabPage>(page);
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Reads a register of the selected device from the device, through the program's own
+        /// register list.
+        /// </summary>
+        public short ReadDevice(string id)
+        {
+            object registers = Registers();
+            return (short)registers.GetType().GetMethod("ReadVal").Invoke(registers, new object[] { id });
+        }
+
+        public object Registers()
+        {
+            object regulator = Get<object>("activeChildRegulator");
+            return regulator.GetType().GetField("modbRegisters", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(regulator);
+        }
+
+        public string[] Log
+        {
+            get { return Get<ListBox>("listBox1").Items.Cast<object>().Select(i => i.ToString()).ToArray(); }
         }
 
         /// <summary>

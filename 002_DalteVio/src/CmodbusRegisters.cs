@@ -83,23 +83,15 @@ namespace DalteVio
             ushort lastCoil = 9999;
             readinterval con = null;
             adressList.Sort();
-            int count = 0;
             foreach (ushort coil in adressList)
             {
-                count++;
-                // A run is closed when the next address is not consecutive, when it already holds
-                // maxRead addresses, or at the last address. Example: addresses 3,4,5,9 give runs
-                // (start 3, quantity 3); the last address 9 only extends the open run if it is
-                // consecutive, so here it is counted into a run starting at 9 that is never added.
-                if ((coil != lastCoil + 1) || (coilsInterval == maxRead) || (count == adressList.Count))
+                // A run is closed when the next address is not consecutive or when it already holds
+                // maxRead addresses. Example: addresses 3,4,5,9 give runs (start 3, quantity 3) and
+                // (start 9, quantity 1).
+                if ((coil != lastCoil + 1) || (coilsInterval == maxRead))
                 {
                     if (con != null)
                     {
-                        // On the final address the current address is counted into the run before
-                        // it is stored, because the increment below happens only after the run is
-                        // closed.
-                        if (count == adressList.Count)
-                            coilsInterval++;
                         con.quantity = coilsInterval;
                         list.Add(con);
                     }
@@ -109,6 +101,12 @@ namespace DalteVio
                 }
                 lastCoil = (ushort)coil;
                 coilsInterval++;
+            }
+            // The run still open after the last address.
+            if (con != null)
+            {
+                con.quantity = coilsInterval;
+                list.Add(con);
             }
         }
 

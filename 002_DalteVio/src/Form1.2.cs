@@ -762,7 +762,7 @@ namespace DalteVio
                 foreach (string fileName in fileNames)
                 {
 
-                    fileNameStr = fileName.Substring(fileName.LastIndexOf('\\') + 1);
+                    fileNameStr = Path.GetFileName(fileName);
                     fileNameStr = fileNameStr.Substring(0, fileNameStr.Length - 4);
 
                     comboBoxPrmFiles.Items.Add(fileNameStr);
