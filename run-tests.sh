@@ -3,6 +3,7 @@
 set -e
 cd "$(dirname "$0")"
 bash build.sh
+bash stubs/printer.sh
 
 RUNNER="$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 set +e

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
-using Ionic.Zip;
 using modbusControl;
 using WSMBS;
 using Xunit;
@@ -31,38 +29,17 @@ namespace Tests
             File.Delete(packet);
         }
 
-        /// <summary>
-        /// An Intel hex data record.
-        /// </summary>
-        static string HexLine(ushort address, byte[] data)
-        {
-            byte[] record = new byte[] { (byte)data.Length, (byte)(address >> 8), (byte)address, 0 }.Concat(data).ToArray();
-            byte checksum = (byte)(0x100 - record.Sum(b => b));
-            return ":" + string.Concat(record.Concat(new[] { checksum }).Select(b => b.ToString("X2")));
-        }
-
         void WritePacket(string hwCode, params string[] hexLines)
         {
-            File.Delete(packet);
-            using (ZipFile zip = new ZipFile())
-            {
-                zip.AddEntry("firmware.hex", string.Join("\r\n", hexLines.Concat(new[] { ":00000001FF" })), Encoding.ASCII);
-                zip.AddEntry("hwcode.txt", hwCode, Encoding.ASCII);
-                zip.Save(packet);
-            }
-        }
-
-        static byte[] Bytes(int count, int seed)
-        {
-            return Enumerable.Range(seed, count).Select(i => (byte)(i * 7)).ToArray();
+            Packet.Write(packet, hwCode, hexLines);
         }
 
         [Fact]
         public void DownloadFirmware_WritesTheImageIntoTheDevice()
         {
             // 256 bytes: two full blocks and nothing left for a third.
-            byte[] image = Bytes(256, 0);
-            WritePacket("0x0191", Enumerable.Range(0, 16).Select(i => HexLine((ushort)(0x1000 + i * 16), image.Skip(i * 16).Take(16).ToArray())).ToArray());
+            byte[] image = Packet.Bytes(256, 0);
+            WritePacket("0x0191", Enumerable.Range(0, 16).Select(i => Packet.HexLine((ushort)(0x1000 + i * 16), image.Skip(i * 16).Take(16).ToArray())).ToArray());
             int progress = 0;
             control.ProgressUpdated += percent => progress = percent;
             control.OpenFirmwarePacket(packet);
@@ -82,7 +59,7 @@ namespace Tests
         [Fact]
         public void DownloadFirmware_SendsAShortLastBlockAndFillsGapsWith0xFF()
         {
-            WritePacket("0x0100", HexLine(0x0000, Bytes(16, 1)), HexLine(0x0090, Bytes(16, 2)));
+            WritePacket("0x0100", Packet.HexLine(0x0000, Packet.Bytes(16, 1)), Packet.HexLine(0x0090, Packet.Bytes(16, 2)));
             control.OpenFirmwarePacket(packet);
 
             using (BootDevice device = new BootDevice(far, 7, 0x0100))
@@ -91,7 +68,7 @@ namespace Tests
                 Assert.Equal(new[] { 0u, 0x80u }, device.Blocks.Select(b => b.Key));
                 Assert.Equal(new[] { 128, 32 }, device.Blocks.Select(b => b.Value));
                 Assert.All(Enumerable.Range(0x10, 0x80), a => Assert.Equal(0xFF, device.Image[(uint)a]));
-                Assert.Equal(Bytes(16, 2), Enumerable.Range(0x90, 16).Select(a => device.Image[(uint)a]));
+                Assert.Equal(Packet.Bytes(16, 2), Enumerable.Range(0x90, 16).Select(a => device.Image[(uint)a]));
             }
         }
 
@@ -100,20 +77,20 @@ namespace Tests
         {
             using (BootDevice device = new BootDevice(far, 1, 0x0191))
             {
-                WritePacket("0x0192", HexLine(0, Bytes(16, 0)));
+                WritePacket("0x0192", Packet.HexLine(0, Packet.Bytes(16, 0)));
                 control.OpenFirmwarePacket(packet);
                 Assert.False(control.DownloadFirmware(1, (byte)0));
                 Assert.Equal("HWCODE", control.GetLastErrorString());
                 Assert.Empty(device.Blocks);
 
-                string badChecksum = HexLine(0x10, Bytes(16, 0));
-                WritePacket("0x0191", HexLine(0, Bytes(16, 0)), badChecksum.Substring(0, badChecksum.Length - 2) + "00");
+                string badChecksum = Packet.HexLine(0x10, Packet.Bytes(16, 0));
+                WritePacket("0x0191", Packet.HexLine(0, Packet.Bytes(16, 0)), badChecksum.Substring(0, badChecksum.Length - 2) + "00");
                 control.OpenFirmwarePacket(packet);
                 Assert.False(control.DownloadFirmware(1, (byte)0));
                 Assert.Equal("FILECRC", control.GetLastErrorString());
                 Assert.Empty(device.Blocks);
 
-                WritePacket("0x0191", HexLine(0, Bytes(16, 0)));
+                WritePacket("0x0191", Packet.HexLine(0, Packet.Bytes(16, 0)));
                 control.OpenFirmwarePacket(packet);
                 device.BadFlash = true;
                 Assert.False(control.DownloadFirmware(1, (byte)0));

@@ -228,5 +228,163 @@ namespace Tests
                 Assert.Equal(serial, app.Messages.Last());
             }
         }
+
+        [Fact]
+        public void FirmwareUpdate_WritesPacketsIntoDevicesDirectlyAndThroughForwarding_AndImportsFiles()
+        {
+            using (TestApp app = StartAdmin())
+            {
+                Packet.Write(app.Data("URC1 Controller_1_26.sfp"), "0x0191");
+                Packet.Write(app.Data("URC1 Sensor module_1_04.sfp"), "0x0192");
+                SearchUntil(app, 1);
+                app.Select("1 URC1");
+                app.Tab("tabUpdate");
+                ComboBox packets = app.Get<ComboBox>("comboBoxFirmware");
+                Assert.Equal(new[] { "URC1 Controller_1_26", "URC1 Sensor module_1_04" }, packets.Items.Cast<string>().OrderBy(p => p));
+                Label result = app.Get<Label>("labelUpdateResult");
+                ListBox updateLog = app.Get<ListBox>("listBoxUpdateLog");
+
+                // No slave controllers are behind unit 1.
+                packets.SelectedItem = "URC1 Controller_1_26";
+                Assert.True(app.Get<Button>("buttonUpdateSlaves").Visible);
+                app.Click("buttonUpdateSlaves");
+                Assert.Contains("Updating device with id: 9 using forwarding thorugh id: 1", updateLog.Items.Cast<string>());
+                Assert.Equal("RESPONSE_TIMEOUT", result.Text);
+
+                app.Click("updateSoftwarebutton");
+                Assert.Equal("Success", result.Text);
+                Assert.Equal(100, app.Get<ProgressBar>("progressBar2").Value);
+
+                packets.SelectedItem = "URC1 Sensor module_1_04";
+                Assert.True(app.Get<NumericUpDown>("numericUpDownSensorNr").Visible);
+                app.Click("updateSoftwarebutton");
+                Assert.Equal(new[] { "Updating device with id: 129 using forwarding thorugh id: 1", "Success", "" }, updateLog.Items.Cast<string>());
+
+                packets.SelectedItem = "URC1 Controller_1_26";
+                app.Get<CheckBox>("checkBoxUpdateAll").Checked = true;
+                app.Click("updateSoftwarebutton");
+                Assert.Equal("Successfully updated 1 devices", result.Text);
+
+                // Manual settings: URC1 3 behind zone controller 10.
+                app.Get<CheckBox>("checkBoxManualUpdateSetting").Checked = true;
+                app.Get<NumericUpDown>("numericUpDownModbusIdUpdateManualSetting").Value = 10;
+                app.Get<CheckBox>("checkBoxUpdateModbForw").Checked = true;
+                app.Get<NumericUpDown>("numericUpDownUpdateForwId").Value = 3;
+                packets.SelectedItem = "URC1 Controller_1_26";
+                app.Click("updateSoftwarebutton");
+                Assert.Equal(new[] { "Updating device with id: 3 using forwarding thorugh id: 10", "Success", "" }, updateLog.Items.Cast<string>());
+
+                string csv = Path.Combine(app.WorkDir, "URC1_0126.csv");
+                string sfp = Path.Combine(app.WorkDir, "URC1 Controller_1_27.sfp");
+                string zip = Path.Combine(app.WorkDir, "files.zip");
+                File.Copy(app.Data("URC1_0125.csv"), csv);
+                Packet.Write(sfp, "0x0191");
+                using (Ionic.Zip.ZipFile files = new Ionic.Zip.ZipFile())
+                {
+                    files.AddFile(sfp, "").FileName = "URC1 Controller_1_28.sfp";
+                    files.Save(zip);
+                }
+                app.AnswerFileDialog("openFileDialog1", csv, sfp, zip);
+                app.Click("buttonImportFromFile");
+                Assert.Equal("Files imported:\nURC1_0126.csv\nURC1 Controller_1_27.sfp\nfiles.zip", app.Messages.Last());
+                Assert.True(File.Exists(app.Data("URC1_0126.csv")));
+                Assert.True(File.Exists(app.Data("URC1 Controller_1_27.sfp")));
+                Assert.True(File.Exists(app.Data("URC1 Controller_1_28.sfp")));
+            }
+        }
+
+        [Fact]
+        public void LoadFromFtp_DownloadsTheFirmwareAndSwicctFoldersIntoTheDataFolder()
+        {
+            using (TestApp app = new TestApp())
+            {
+                string root = Path.Combine(app.WorkDir, "ftp");
+                Directory.CreateDirectory(Path.Combine(root, "Firmware"));
+                Directory.CreateDirectory(Path.Combine(root, "SWICCT"));
+                Packet.Write(Path.Combine(root, "Firmware", "URC1 Controller_1_30.sfp"), "0x0191");
+                File.Copy(app.Data("URC1_0125.csv"), Path.Combine(root, "SWICCT", "URC1_0130.csv"));
+                // The FTP server the INI's FTPHOST names, ftp://localhost:2121/.
+                using (System.Diagnostics.Process server = System.Diagnostics.Process.Start(
+                    new System.Diagnostics.ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -p 2121 -d \"" + root + "\"") { UseShellExecute = false, RedirectStandardError = true }))
+                {
+                    server.StandardError.ReadLine();
+                    app.LogIn("admin", ADMIN_PASSWORD);
+                    app.Click("buttonLoadFromFtp");
+                    server.Kill();
+                }
+
+                Assert.Contains("Downloading file: URC1 Controller_1_30.sfp", app.Log);
+                Assert.Contains("Downloading file: URC1_0130.csv", app.Log);
+                Assert.Equal(File.ReadAllBytes(Path.Combine(root, "Firmware", "URC1 Controller_1_30.sfp")), File.ReadAllBytes(app.Data("URC1 Controller_1_30.sfp")));
+                Assert.Equal(File.ReadAllLines(app.Data("URC1_0125.csv")), File.ReadAllLines(app.Data("URC1_0130.csv")));
+            }
+        }
+
+        [Fact]
+        public void Production_UpdatesConfiguresChecksLogsAndPrintsTheController()
+        {
+            string[] ini = { "PORT=" + TestApp.Port, "PARAMETERFILE=Type_room_1.prm" };
+            using (TestApp app = new TestApp(ini, true))
+            {
+                Packet.Write(app.Data("URC1 Controller_1_26.sfp"), "0x0191");
+                Packet.Write(app.Data("URC1 Sensor module_1_04.sfp"), "0x0192");
+                File.WriteAllText(app.Data("Type_room_1.prm"), "GIL_N_TEMP_SP_OCC_S16=2300\n");
+                app.LogIn("production", "<PRODUCTION_PASSWORD>");
+                Assert.Equal("tabTypeRoomConfig", app.Get<TabControl>("tabControl1").TabPages.Cast<TabPage>().Single().Name);
+
+                // The poll finds the controller, updates it and its sensor module, loads PARAMETERFILE.
+                app.WaitFor(() => app.Get<ComboBox>("comboBoxDO1").SelectedIndex >= 0, 60000);
+                Assert.Equal(new[] { "Firmware version 1,26 sucessfully downloaded into Controller", "Firmware version 1,04 sucessfully downloaded into Sensor Module 0" }, app.Messages);
+                Assert.False(app.Get<Label>("labelDeviceNotConnected").Visible);
+                Assert.Equal(2300, app.ReadDevice("GIL_N_TEMP_SP_OCC_S16"));
+
+                app.Get<ComboBox>("comboBoxPrmFiles").SelectedItem = "Type_room_1";
+                app.Click("buttonWriteCustomerConfig");
+                Assert.Equal("Please fill in missing values", app.Messages.Last());
+                Assert.Equal(System.Drawing.Color.Red, app.Get<TextBox>("textBoxIdentificationNumber").BackColor);
+
+                app.Get<TextBox>("textBoxIdentification").Text = "Room 101";
+                app.Get<TextBox>("textBoxIdentificationNumber").Text = "4711";
+                app.Get<TextBox>("textBoxKfactorClosed").Text = "2,5";
+                app.Get<TextBox>("textBoxKfactorOpen").Text = "3,75";
+                app.Get<TextBox>("textBoxModbId").Text = "1";
+                app.Get<TextBox>("textBoxAirflowMinUnOcc").Text = "5";
+                app.Get<TextBox>("textBoxAirflowMinOcc").Text = "10";
+                app.Get<TextBox>("textBoxAirflowMax").Text = "30,5";
+                app.Get<ComboBox>("comboBoxCO2").SelectedIndex = 1;
+                app.Get<ComboBox>("comboBoxExtTempUse").SelectedIndex = 0;
+                app.Get<CheckBox>("checkBoxVOC").Checked = true;
+                app.Get<ComboBox>("comboBoxControllerType").SelectedIndex = 0;
+                app.Click("buttonWriteCustomerConfig");
+
+                Assert.StartsWith("Sensor module with SW version 1,03 and id set to  0 found.", app.Messages.Last());
+                Assert.Equal(4711, app.ReadDevice("GIL_N_IDENTIFICATION_S16"));
+                Assert.Equal(250, app.ReadDevice("GIL_K_FLOW_CLOSED_S16"));
+                Assert.Equal(375, app.ReadDevice("GIL_K_FLOW_OPEN_S16"));
+                Assert.Equal(305, app.ReadDevice("GIL_LPS_MAX_S16"));
+                Assert.Equal(1, app.ReadDevice("GIL_E_IN3USE_S16"));
+                Assert.Equal(1, app.ReadDevice("GIL_E_VOCUSE_S16"));
+                Assert.Equal('R' + 'o' * 256, app.ReadDevice("GIL_ASCII_NAME_1_S16"));
+                Assert.Equal(2222, app.ReadDevice("GIL_N_SAVE_SETTINGS_S16"));
+                string serial = "0019-07EA-0000-0000-0000-0191-5678-1234";
+                string[] productLog = File.ReadAllLines(Path.Combine(app.WorkDir, DateTime.Now.ToShortDateString() + "_" + serial + ".log"));
+                Assert.Contains("Mark:    Room 101", productLog);
+                Assert.Contains("Mark No: 4711", productLog);
+                Assert.Contains(" - Sensor module with SW version 1,03, id set to  0 .", productLog);
+                Assert.Contains("GIL_N_IDENTIFICATION_S16=4711", productLog);
+
+                app.Click("buttonCheckSlaveBus");
+                string[] bus = app.Messages.Last().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal(new[] { "Sensor module with SW version 1,03 and id set to  0 found.", "Pressure sensor with SW version 1,1 and id set to 0 found.",
+                    "VOC sensor with SW version 1,01 found.", "No slave controllers found" }, bus);
+
+                string labels = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+                int printed = Directory.Exists(labels) ? Directory.GetFiles(labels).Length : 0;
+                Assert.True(app.Get<Button>("buttonPrintLabel").Enabled);
+                app.Click("buttonPrintLabel");
+                Assert.Equal("Print label again", app.Get<Button>("buttonPrintLabel").Text);
+                app.WaitFor(() => Directory.Exists(labels) && Directory.GetFiles(labels).Length == printed + 2, 20000);
+            }
+        }
     }
 }

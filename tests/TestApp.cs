@@ -49,7 +49,16 @@ namespace Tests
         }
 
         public TestApp(bool bus = false, params string[] standInArgs)
+            : this(new string[0], bus, standInArgs)
         {
+        }
+
+        /// <summary>
+        /// With further lines for the INI.
+        /// </summary>
+        public TestApp(string[] iniLines, bool bus, params string[] standInArgs)
+        {
+            File.AppendAllLines(Ini, iniLines);
             WorkDir = Path.Combine(Path.GetTempPath(), "app" + Guid.NewGuid().ToString("N").Substring(0, 8));
             Directory.CreateDirectory(WorkDir);
             CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"), Path.Combine(WorkDir, "data"));
@@ -222,6 +231,15 @@ namespace Tests
                     Messages.Add((string)open.GetType().GetField("msgbox_text", Private).GetValue(open));
                     MessageBoxButtons buttons = (MessageBoxButtons)open.GetType().GetField("msgbox_buttons", Private).GetValue(open);
                     open.DialogResult = buttons == MessageBoxButtons.OK ? DialogResult.OK : Answer;
+                }
+            }
+            foreach (UpdateProgress progress in Application.OpenForms.OfType<UpdateProgress>().ToArray())
+            {
+                Button ok = (Button)typeof(UpdateProgress).GetField("buttonOK", Private).GetValue(progress);
+                if (ok.Visible)
+                {
+                    Messages.Add(((Label)typeof(UpdateProgress).GetField("labelMessage", Private).GetValue(progress)).Text);
+                    ok.PerformClick();
                 }
             }
             foreach (FileDialog dialog in fileAnswers.Keys.ToArray())

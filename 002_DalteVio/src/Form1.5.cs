@@ -516,7 +516,7 @@ namespace DalteVio
                 String msg = "Files imported:";
                 foreach (String pathAndfilename in openFileDialog1.FileNames)
                 {
-                    String fileName = pathAndfilename.Substring(pathAndfilename.LastIndexOf("\\") + 1);
+                    String fileName = Path.GetFileName(pathAndfilename);
                     
                     if (pathAndfilename.Contains("zip"))
                     {
@@ -541,10 +541,9 @@ namespace DalteVio
                         try
                         {
                            
-                            // Substring keeps the leading backslash, so "C:\fw\a.sfp" gives
-                            // "\a.sfp" appended directly to dataPath. Existing files of the same
+                            // "C:\fw\a.sfp" is copied to dataPath\a.sfp. Existing files of the same
                             // name are overwritten.
-                            System.IO.File.Copy(pathAndfilename, dataPath + pathAndfilename.Substring(pathAndfilename.LastIndexOf("\\")), true);
+                            System.IO.File.Copy(pathAndfilename, Path.Combine(dataPath, fileName), true);
                             msg = msg + "\n" + fileName;
                         }
                         catch

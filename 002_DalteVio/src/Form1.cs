@@ -263,9 +263,9 @@ namespace DalteVio
                 // A path containing ".sfp" anywhere is accepted, not only as the extension.
                 if (s.Contains(".sfp") == true)
                 {
-                    // The shown name runs from after the last backslash to before the last dot, so
-                    // "C:\data\fw_12.sfp" shows as "fw_12".
-                    int start = s.LastIndexOf('\\') + 1;
+                    // The shown name runs from after the last directory separator to before the last
+                    // dot, so "C:\data\fw_12.sfp" shows as "fw_12".
+                    int start = s.LastIndexOf(Path.DirectorySeparatorChar) + 1;
                     int length = s.LastIndexOf('.') - start;
                     string fileName = s.Substring(start, length);
                     comboBoxFirmware.Items.Add(fileName);
