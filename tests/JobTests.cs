@@ -386,5 +386,89 @@ namespace Tests
                 app.WaitFor(() => Directory.Exists(labels) && Directory.GetFiles(labels).Length == printed + 2, 20000);
             }
         }
+
+        [Fact]
+        public void SlaveMode_ReachesTheSlaveThroughTheController_AndUpdatesBoth()
+        {
+            using (TestApp app = StartAdmin("hmi"))
+            {
+                Packet.Write(app.Data("URC1 Controller_1_26.sfp"), "0x0191");
+                TreeView tree = app.Get<TreeView>("treeDevices");
+                app.Get<CheckBox>("checkBoxSlaveMode").Checked = true;
+                app.WaitFor(() => tree.Nodes.Count == 1 && tree.Nodes[0].Nodes.Count == 1, 20000);
+                Assert.Equal(System.Drawing.Color.Green, app.Get<Label>("labelConnected").BackColor);
+                Assert.Equal("0 URC1", tree.Nodes[0].Text);
+                Assert.Equal("2 URC1", tree.Nodes[0].Nodes[0].Text);
+
+                app.Select("2 URC1");
+                Assert.Equal("Selected controller: URC1 Slave number 2", app.Get<ToolStripStatusLabel>("toolStripStatusLabel1").Text);
+                app.Tab("tabService");
+                Assert.Equal("2100", app.Get<TextBox>("textBoxTempSpOcc").Text);
+                app.Get<RadioButton>("forceHoliday").Checked = true;
+                Assert.Equal(1, app.ReadDevice("GIL_B_HOLIDAY"));
+
+                app.Tab("tabUpdate");
+                ComboBox packets = app.Get<ComboBox>("comboBoxFirmware");
+                Label result = app.Get<Label>("labelUpdateResult");
+                app.Select("0 URC1");
+                packets.SelectedItem = "URC1 Controller_1_26";
+                app.Click("updateSoftwarebutton");
+                Assert.Equal(new[] { "Updating device with id: 0", "Success", "" }, app.Get<ListBox>("listBoxUpdateLog").Items.Cast<string>());
+
+                app.WaitFor(() => tree.Nodes.Count == 1 && tree.Nodes[0].Nodes.Count == 1 && app.Get<Label>("labelConnected").BackColor == System.Drawing.Color.Green, 20000);
+                app.Select("2 URC1");
+                packets.SelectedItem = "URC1 Controller_1_26";
+                app.Click("updateSoftwarebutton");
+                Assert.Equal(new[] { "Updating device with id: 2", "Success", "" }, app.Get<ListBox>("listBoxUpdateLog").Items.Cast<string>());
+            }
+        }
+
+        [Fact]
+        public void ChangeModbusId_WritesTheNewIdAndTheTreeShowsIt()
+        {
+            using (TestApp app = StartAdmin())
+            {
+                SearchUntil(app, 1);
+                app.Select("1 URC1");
+                System.ComponentModel.CancelEventArgs opening = new System.ComponentModel.CancelEventArgs();
+                typeof(ContextMenuStrip).GetMethod("OnOpening", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(app.Get<ContextMenuStrip>("contextMenuStripTree"), new object[] { opening });
+                Assert.False(opening.Cancel);
+
+                app.ModbusIdAnswer = 12;
+                app.Click("toolStripMenuItem1");
+
+                Assert.Equal("12 URC1", app.Get<TreeView>("treeDevices").Nodes[0].Text);
+                short[] id = new short[1];
+                app.Get<modbusControl.ModbusControl>("modbusControl1").ReadHoldingRegisters(1, 18, 1, id);
+                Assert.Equal(12, id[0]);
+            }
+        }
+
+        [Fact]
+        public void ImperialUnits_ConvertValuesAndLimits_AndAreWrittenToTheIni()
+        {
+            using (TestApp app = StartAdmin())
+            {
+                SearchUntil(app, 1);
+                app.Select("1 URC1");
+                app.Get<ComboBox>("comboBoxUnits").SelectedIndex = 1;
+                Assert.Contains("UNITS=1", File.ReadAllLines(TestApp.Ini));
+                Assert.Equal(new[] { "\u00b0F", "CFM", "in wg" }, new[] { "labelSIdeg", "labelSIflow", "labelSIpressure" }.Select(l => app.Get<Label>(l).Text));
+
+                app.Tab("tabStatus");
+                Assert.Equal("70,7", app.Get<Label>("labelStatusTemp").Text);
+                Assert.Equal("96", app.Get<Label>("labelStatusAirflow").Text);
+                Assert.Equal("0,05", app.Get<Label>("labelStatusPressure").Text);
+
+                app.Tab("tabService");
+                TextBox setpoint = app.Get<TextBox>("textBoxTempSpOcc");
+                Assert.Equal("698", setpoint.Text);
+                setpoint.Text = "900";
+                typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(setpoint, new object[] { new KeyEventArgs(Keys.D0) });
+                Assert.Equal("Value out of range. Allowed values are 590 - 860", app.Messages.Last());
+            }
+        }
     }
 }

@@ -36,6 +36,10 @@ namespace Tests
         public readonly string WorkDir;
         public readonly List<string> Messages = new List<string>();
         public DialogResult Answer = DialogResult.Yes;
+        /// <summary>
+        /// The id chosen when FormChangeModbusId shows.
+        /// </summary>
+        public int ModbusIdAnswer;
         readonly string startDir = Environment.CurrentDirectory;
         readonly string iniText = File.ReadAllText(Ini);
         readonly System.Windows.Forms.Timer dialogTimer = new System.Windows.Forms.Timer { Interval = 50 };
@@ -232,6 +236,11 @@ namespace Tests
                     MessageBoxButtons buttons = (MessageBoxButtons)open.GetType().GetField("msgbox_buttons", Private).GetValue(open);
                     open.DialogResult = buttons == MessageBoxButtons.OK ? DialogResult.OK : Answer;
                 }
+            }
+            foreach (FormChangeModbusId change in Application.OpenForms.OfType<FormChangeModbusId>().Where(f => f.Visible).ToArray())
+            {
+                ((ComboBox)typeof(FormChangeModbusId).GetField("comboBoxId", Private).GetValue(change)).SelectedItem = ModbusIdAnswer;
+                ((Button)typeof(FormChangeModbusId).GetField("buttonOK", Private).GetValue(change)).PerformClick();
             }
             foreach (UpdateProgress progress in Application.OpenForms.OfType<UpdateProgress>().ToArray())
             {
