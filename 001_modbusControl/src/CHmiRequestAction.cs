@@ -91,7 +91,7 @@ namespace modbusControl
 
         /// <summary>
         /// Runs on a thread-pool thread. It can fire after a reply was already handled and
-        /// overwrite Res with RequestTimeout.
+        /// overwrite Res with RESPONSE_TIMEOUT.
         /// </summary>
         void timeout_Elapsed(object sender, ElapsedEventArgs e)
         {

@@ -264,7 +264,7 @@ namespace modbusControl
             // Sized to FILE_QUANTITY, the largest block GetNextData returns.
             byte[] data = new byte[128];
             progress = 0;
-            // The loop ends on EndOfFile. Any other non-NoError result from GetNextData is then
+            // The loop ends on EOF. Any other non-SUCCESS result from GetNextData is then
             // overwritten by UpdateEnd.
             while ((result = firmwareFile.GetNextData(out address, out quantity, data)) == Result.SUCCESS)
             {
