@@ -61,6 +61,8 @@ namespace modbusControl
         /// </summary>
         public void OpenFirmwarePacket(string path)
         {
+            if (firmwareFile != null)
+                File.Delete(firmwareFile);
             firmwareFile = null;
             firmwareHwCode = 0;
             try
