@@ -22,7 +22,7 @@ namespace Tests
     /// <summary>
     /// The program as a user starts it: Form1 from its INI, in a scratch working folder with a copy
     /// of the data folder, and with the device stand-in on the port Port when started with bus
-    /// arguments. Message boxes are answered and their texts kept in Messages.
+    /// arguments. Message boxes are answered (OK, or Yes) and their texts kept in Messages.
     /// </summary>
     sealed class TestApp : IDisposable
     {
@@ -35,7 +35,6 @@ namespace Tests
         public readonly Form1 Form;
         public readonly string WorkDir;
         public readonly List<string> Messages = new List<string>();
-        public DialogResult Answer = DialogResult.Yes;
         /// <summary>
         /// The id chosen when FormChangeModbusId shows.
         /// </summary>
@@ -106,16 +105,6 @@ namespace Tests
         public T Get<T>(string field)
         {
             return (T)typeof(Form1).GetField(field, Private).GetValue(Form);
-        }
-
-        public void Set(string field, object value)
-        {
-            typeof(Form1).GetField(field, Private).SetValue(Form, value);
-        }
-
-        public object Call(string method, params object[] args)
-        {
-            return typeof(Form1).GetMethods(Private).Single(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(Form, args);
         }
 
         /// <summary>
@@ -234,7 +223,7 @@ namespace Tests
                 {
                     Messages.Add((string)open.GetType().GetField("msgbox_text", Private).GetValue(open));
                     MessageBoxButtons buttons = (MessageBoxButtons)open.GetType().GetField("msgbox_buttons", Private).GetValue(open);
-                    open.DialogResult = buttons == MessageBoxButtons.OK ? DialogResult.OK : Answer;
+                    open.DialogResult = buttons == MessageBoxButtons.OK ? DialogResult.OK : DialogResult.Yes;
                 }
             }
             foreach (FormChangeModbusId change in Application.OpenForms.OfType<FormChangeModbusId>().Where(f => f.Visible).ToArray())
