@@ -440,8 +440,10 @@ namespace Tests
 
                 Assert.Equal("12 URC1", app.Get<TreeView>("treeDevices").Nodes[0].Text);
                 short[] id = new short[1];
-                app.Get<modbusControl.ModbusControl>("modbusControl1").ReadHoldingRegisters(1, 18, 1, id);
+                modbusControl.ModbusControl bus = app.Get<modbusControl.ModbusControl>("modbusControl1");
+                Assert.Equal(WSMBS.Result.SUCCESS, bus.ReadHoldingRegisters(12, 18, 1, id));
                 Assert.Equal(12, id[0]);
+                Assert.Equal(WSMBS.Result.RESPONSE_TIMEOUT, bus.ReadHoldingRegisters(1, 18, 1, id));
             }
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for a device on the bus (a URC1 controller, zone controller or sensor module), not
-// the device itself: it answers the Modbus functions of PROTOCOL.md from a register table and
+// the device itself: it answers the Modbus functions the program uses from a register table and
 // runs the boot loader of function 101 for real.
 using System;
 using System.Collections.Generic;
@@ -12,6 +12,10 @@ namespace BusStandIn
         public const byte COILS = 0, INPUTS = 1, INPUT_REGISTERS = 3, HOLDING_REGISTERS = 4;
         const byte FORWARD = 100, BOOT = 101;
         const byte ILLEGAL_FUNCTION = 1, ILLEGAL_DATA_ADDRESS = 2;
+        /// <summary>
+        /// Holding register of a URC1's Modbus id (GIL_N_BMS_MODBUS_ID_S16).
+        /// </summary>
+        const int MODBUS_ID = 18;
 
         public readonly ushort HwCode;
         public readonly Dictionary<int, short> Registers = new Dictionary<int, short>();
@@ -21,6 +25,10 @@ namespace BusStandIn
         /// </summary>
         public bool BootMode;
         public event Action Rebooted;
+        /// <summary>
+        /// The Modbus id last written into MODBUS_ID, 0 when none waits; Move takes the device there.
+        /// </summary>
+        public byte NewId;
         readonly SortedDictionary<uint, byte> image = new SortedDictionary<uint, byte>();
 
         public Device(ushort hwCode)
@@ -73,6 +81,7 @@ namespace BusStandIn
                     if (!Children.TryGetValue(pdu[1], out child))
                         return null;
                     byte[] reply = child.Handle(pdu.Skip(2).ToArray());
+                    Move(Children, pdu[1]);
                     return reply == null ? null : new byte[] { FORWARD, pdu[1] }.Concat(reply).ToArray();
                 case BOOT:
                     return Boot(pdu);
@@ -109,7 +118,23 @@ namespace BusStandIn
                 return new byte[] { (byte)(function | 0x80), ILLEGAL_DATA_ADDRESS };
             for (int i = 0; i < quantity; i++)
                 Registers[Key(table, address + i)] = value(i);
+            if (table == HOLDING_REGISTERS && address <= MODBUS_ID && MODBUS_ID < address + quantity)
+                NewId = (byte)Registers[Key(table, MODBUS_ID)];
             return pdu.Take(5).ToArray();
+        }
+
+        /// <summary>
+        /// Moves the device at this id to the Modbus id written into it, once it has replied.
+        /// </summary>
+        public static void Move(Dictionary<byte, Device> units, byte id)
+        {
+            Device device;
+            if (units.TryGetValue(id, out device) && device.NewId != 0)
+            {
+                units.Remove(id);
+                units[device.NewId] = device;
+                device.NewId = 0;
+            }
         }
 
         byte[] Boot(byte[] pdu)

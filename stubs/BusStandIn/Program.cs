@@ -1,12 +1,13 @@
-// Stand-in for the URC1 bus that the program talks to, not real devices: plays the devices of
-// PROTOCOL.md ("Device stand-in") on the far end of a pty pair, with its own framing and CRC.
+// Stand-in for the URC1 bus that the program talks to, not real devices: plays the devices below
+// on the far end of a pty pair, with its own framing and CRC.
 //
 //   mono BusStandIn.exe <pty> <URC1 register CSV> [hmi] [ID=value ...]
 //
 // Without "hmi": URC1 controller 1 (sensor module 129, pressure sensor 0x59 and VOC sensor 110
 // behind it) and zone controller 10 (URC1 3 behind it). With "hmi": a URC1 controller that is
 // bus master and polls panel 100, with slave controller 2 and sensor module 129 on the bus.
-// ID=value sets that register of every URC1 at start, for example GIL_B_ALARM_3=1.
+// ID=value sets that register of every URC1 at start, for example GIL_B_ALARM_3=1. A URC1
+// answers at the Modbus id written into GIL_N_BMS_MODBUS_ID_S16 from its reply on.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -141,6 +142,7 @@ namespace BusStandIn
                 byte[] reply = device.Handle(request.Skip(1).ToArray());
                 if (reply != null)
                     Send(new[] { request[0] }.Concat(reply).ToArray());
+                Device.Move(bus, request[0]);
             }
         }
 
@@ -183,6 +185,7 @@ namespace BusStandIn
                     Device device = reply[3] == 0 ? controller : bus.ContainsKey(reply[3]) ? bus[reply[3]] : null;
                     if (device != null)
                         CarryOut(device, code, reply.Skip(4).Take(4).ToArray());
+                    Device.Move(bus, reply[3]);
                 }
             }
         }
