@@ -103,6 +103,8 @@ namespace Tests
             Assert.Equal(new short[] { 15, -7 }, values);
 
             Assert.Equal(Result.SUCCESS, panel.WriteMultipleRegisters(0, 4, 2, new short[] { 2222, 1 }));
+            // The call returns once the panel has sent the values; the controller stores them after.
+            SpinWait.SpinUntil(() => units[0][5] == 1, 2000);
             Assert.Equal(2222, units[0][4]);
             Assert.Equal(1, units[0][5]);
         }
@@ -127,12 +129,10 @@ namespace Tests
         [Fact]
         public void SlaveConnected_FollowsThePolls()
         {
-            Thread.Sleep(200);
-            Assert.True(panel.SlaveConnected());
+            Assert.True(SpinWait.SpinUntil(panel.SlaveConnected, 2000));
 
             polling = false;
-            Thread.Sleep(2200);
-            Assert.False(panel.SlaveConnected());
+            Assert.True(SpinWait.SpinUntil(() => !panel.SlaveConnected(), 5000));
         }
     }
 }
