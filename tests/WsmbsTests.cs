@@ -122,8 +122,14 @@ namespace Tests
             master.Close();
             Slave slave = new Slave(5) { PortName = pty.Near };
             short[] written = null;
+            int reads = 0;
             slave.GetHoldingRegistersEvent += (id, address, quantity) =>
+            {
+                reads++;
+                if (address == 0x20)
+                    throw new InvalidOperationException();
                 slave.SendResponseOnReadHoldingRegisters(quantity, new short[] { (short)address, -1 });
+            };
             slave.SetHoldingRegistersEvent += (id, address, quantity, registers) =>
             {
                 written = registers;
@@ -142,6 +148,14 @@ namespace Tests
                 // Another unit's request is not answered.
                 far.Send(0x06, 0x03, 0x00, 0x10, 0x00, 0x01);
                 Assert.Throws<TimeoutException>(() => far.Read(1));
+
+                // A request whose handler fails is not handled again, and the slave answers on.
+                reads = 0;
+                far.Send(0x05, 0x03, 0x00, 0x20, 0x00, 0x01);
+                Assert.Throws<TimeoutException>(() => far.Read(1));
+                Assert.Equal(1, reads);
+                far.Send(0x05, 0x03, 0x00, 0x10, 0x00, 0x02);
+                Assert.Equal(FarEnd.WithCrc(0x05, 0x03, 0x04, 0x00, 0x10, 0xFF, 0xFF), far.Read(9));
             }
             finally
             {

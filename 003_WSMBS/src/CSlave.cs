@@ -105,7 +105,7 @@ namespace WSMBS
                         }
                     }
                 }
-                catch
+                catch (TimeoutException)
                 {
                     if (readIndex > 0)
                     {
@@ -114,6 +114,15 @@ namespace WSMBS
                         expectedLength = expLenInit;
                         expectedlengthCalculated = false;
                     }
+                }
+                catch (Exception ex)
+                {
+                    // A handler or the port failed: the frame is dropped, not handled again.
+                    Error = ex.Message;
+                    readIndex = 0;
+                    expectedLength = expLenInit;
+                    expectedlengthCalculated = false;
+                    if (!port.IsOpen) { continueRead = false; }
                 }
             }
         }
@@ -251,24 +260,24 @@ namespace WSMBS
                 switch (lastReceivedProtocol[1])
                 {
                     case 1: //Read Coil Status
-                        GetCoilsEvent(lastReceivedProtocol[0], address, quantity);
+                        if (GetCoilsEvent != null) { GetCoilsEvent(lastReceivedProtocol[0], address, quantity); }
                         return;
                     case 2: //Read Input Status
-                        GetDiscreteInputsEvent(lastReceivedProtocol[0], address, quantity);
+                        if (GetDiscreteInputsEvent != null) { GetDiscreteInputsEvent(lastReceivedProtocol[0], address, quantity); }
                         return;
                     case 3: // Read Holding Registers
-                        GetHoldingRegistersEvent(lastReceivedProtocol[0], address, quantity);
+                        if (GetHoldingRegistersEvent != null) { GetHoldingRegistersEvent(lastReceivedProtocol[0], address, quantity); }
                         return;
                     case 4: // Read Input Registers
-                        GetInputRegistersEvent(lastReceivedProtocol[0], address, quantity);
+                        if (GetInputRegistersEvent != null) { GetInputRegistersEvent(lastReceivedProtocol[0], address, quantity); }
                         return;
                     case 5: // Force Single Coil
                         quantity = ByteAccess.MakeWord(lastReceivedProtocol[4], lastReceivedProtocol[5]);
-                        SetCoilEvent(lastReceivedProtocol[0], address, (quantity == 0xff00) ? true : false);
+                        if (SetCoilEvent != null) { SetCoilEvent(lastReceivedProtocol[0], address, (quantity == 0xff00) ? true : false); }
                         return;
                     case 6: //Preset Single Register
                         short qty = (short)ByteAccess.MakeWord(lastReceivedProtocol[4], lastReceivedProtocol[5]);
-                        SetHoldingRegisterEvent(lastReceivedProtocol[0], address, qty);
+                        if (SetHoldingRegisterEvent != null) { SetHoldingRegisterEvent(lastReceivedProtocol[0], address, qty); }
                         return;
                     case 8: // Diagnostics (Serial Line only)
                         ushort subfunctionCode = ByteAccess.MakeWord(lastReceivedProtocol[2], lastReceivedProtocol[3]);
@@ -296,7 +305,7 @@ namespace WSMBS
                             }
                         }
 
-                        SetCoilsEvent(lastReceivedProtocol[0], address, quantity, vals);
+                        if (SetCoilsEvent != null) { SetCoilsEvent(lastReceivedProtocol[0], address, quantity, vals); }
                         return;
                     case 16: // Preset Multiple Registers
                         if (lastReceivedProtocol[6] != quantity * 2 || 7 + quantity * 2 + 2 > length) { return; }
@@ -311,7 +320,7 @@ namespace WSMBS
                         }
                         return;
                     default: // Unknown message
-                        UnknownMessageEvent(lastReceivedProtocol, length);
+                        if (UnknownMessageEvent != null) { UnknownMessageEvent(lastReceivedProtocol, length); }
                         break;
                 }
             }
