@@ -16,6 +16,10 @@ namespace Tests
         volatile bool polling = true;
         volatile bool running = true;
         /// <summary>
+        /// The panel's reply to the controller's last write of read values.
+        /// </summary>
+        volatile byte[] ack;
+        /// <summary>
         /// Holding registers of the controller (unit 0) and of its slave 2; other units do not answer.
         /// </summary>
         readonly Dictionary<byte, short[]> units = new Dictionary<byte, short[]> { { 0, new short[32] }, { 2, new short[32] } };
@@ -80,7 +84,7 @@ namespace Tests
                         write[8 + i * 2] = (byte)units[unit][address + i];
                     }
                     far.Send(write);
-                    far.Read(8);
+                    ack = far.Read(8);
                 }
                 else if (code == 16)
                 {
@@ -124,6 +128,14 @@ namespace Tests
         public void RequestToAUnitThatDoesNotAnswer_EndsInResponseTimeout()
         {
             Assert.Equal(Result.RESPONSE_TIMEOUT, panel.ReadHoldingRegisters(9, 0, 1, new short[1]));
+
+            // The request that timed out does not answer the values written for the next one.
+            units[2][17] = 15;
+            short[] values = new short[2];
+            Assert.Equal(Result.SUCCESS, panel.ReadHoldingRegisters(2, 17, 2, values));
+            Assert.Equal(new short[] { 15, 0 }, values);
+            SpinWait.SpinUntil(() => ack != null, 2000);
+            Assert.Equal(FarEnd.WithCrc(100, 16, 0, 17, 0, 2), ack);
         }
 
         [Fact]

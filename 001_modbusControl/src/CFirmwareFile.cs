@@ -47,8 +47,10 @@ namespace modbusControl
             List<string> fileLines = new List<string>();
             while (!sr.EndOfStream)
             {
-                // Each line is assumed to start with ':'. An empty line makes Substring throw.
-                fileLines.Add(sr.ReadLine().Substring(1)); // Remove start :
+                // Each line is assumed to start with ':'. Empty lines are skipped.
+                string row = sr.ReadLine();
+                if (row.Length > 0)
+                    fileLines.Add(row.Substring(1)); // Remove start :
             }
             sr.Close();
 

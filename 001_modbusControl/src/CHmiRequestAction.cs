@@ -90,11 +90,15 @@ namespace modbusControl
         }
 
         /// <summary>
-        /// Runs on a thread-pool thread. It can fire after a reply was already handled and
-        /// overwrite Res with RESPONSE_TIMEOUT.
+        /// Runs on a thread-pool thread. The slave event handlers stop the timer, and a request that
+        /// times out stops listening for its slave event.
         /// </summary>
         void timeout_Elapsed(object sender, ElapsedEventArgs e)
         {
+            modbusControl.GetHoldingRegistersEvent -= new WSMBSControl.ModbusSlaveGetHoldingRegisters(modbusControl_GetHoldingRegistersEvent);
+            modbusControl.GetCoilsEvent -= new WSMBSControl.ModbusSlaveGetCoils(modbusControl_GetCoilsEvent);
+            modbusControl.SetHoldingRegistersEvent -= new WSMBSControl.ModbusSlaveSetHoldingRegisters(modbusControl_SetHoldingRegistersEvent);
+            modbusControl.SetCoilsEvent -= new WSMBSControl.ModbusSlaveSetCoils(modbusControl_SetCoilsEvent);
             Res = Result.RESPONSE_TIMEOUT;
             Ready = true;
             timeout.Dispose();
@@ -176,6 +180,7 @@ namespace modbusControl
 
         void modbusControl_GetHoldingRegistersEvent(byte id, ushort address, ushort quantity)
         {
+            timeout.Dispose();
             // Starts out pessimistic. Res changes only when the address and quantity match the
             // request and the response is sent.
             Res = Result.SLAVE_DEVICE_FAILURE;
@@ -194,6 +199,7 @@ namespace modbusControl
 
         void modbusControl_GetCoilsEvent(byte id, ushort address, ushort quantity)
         {
+            timeout.Dispose();
             Res = Result.SLAVE_DEVICE_FAILURE;
             if (address != this.address)
                 modbusControl.SendException(Result.ILLEGAL_DATA_ADDRESS);
@@ -208,6 +214,7 @@ namespace modbusControl
 
         void modbusControl_SetHoldingRegistersEvent(byte id, ushort address, ushort quantity, short[] registers)
         {
+            timeout.Dispose();
             Res = Result.SLAVE_DEVICE_FAILURE;
             if (address != this.address)
                 modbusControl.SendException(Result.ILLEGAL_DATA_ADDRESS);
@@ -227,6 +234,7 @@ namespace modbusControl
 
         void modbusControl_SetCoilsEvent(byte id, ushort address, ushort quantity, bool[] coils)
         {
+            timeout.Dispose();
             Res = Result.SLAVE_DEVICE_FAILURE;
             if (address != this.address)
                 modbusControl.SendException(Result.ILLEGAL_DATA_ADDRESS);
@@ -276,6 +284,7 @@ namespace modbusControl
         /// </summary>
         internal void GetDevices(byte[] data, int dataLen)
         {
+            timeout.Dispose();
             deviceIdSize = data[3];
             deviceIdArray = new byte[deviceIdSize];
             for (int i = 0; i < deviceIdSize; i++)

@@ -264,8 +264,7 @@ namespace modbusControl
             // Sized to FILE_QUANTITY, the largest block GetNextData returns.
             byte[] data = new byte[128];
             progress = 0;
-            // The loop ends on EOF. Any other non-SUCCESS result from GetNextData is then
-            // overwritten by UpdateEnd.
+            // The loop ends on EOF; any other result from GetNextData is returned.
             while ((result = firmwareFile.GetNextData(out address, out quantity, data)) == Result.SUCCESS)
             {
                 progress = firmwareFile.GetProgress();
@@ -275,6 +274,8 @@ namespace modbusControl
                 if (result != Result.SUCCESS)
                     return result;
             }
+            if (result != Result.EOF)
+                return result;
 
             // End flash
             result = WriteZenrilixCommand(unitId, ZenrilixSubFunction.UpdateEnd, 0);
