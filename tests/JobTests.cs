@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -56,6 +58,35 @@ namespace Tests
 
                 app.Click("clearButton");
                 Assert.Empty(app.Log);
+            }
+        }
+
+        [Fact]
+        public void Search_OverTwoLineSettings_FindsTheControllerWithBoth()
+        {
+            using (TestApp app = StartAdmin())
+            {
+                app.Get<ComboBox>("selectstopbits").SelectedIndex = -1;
+                app.When(() => app.Log.Count(line => line.StartsWith("Controller with MBid: 1 has been found.")) == 2, () => app.Click("stopSearch"));
+                app.Click("SearchButton");
+
+                // The child pass behind zone controller 10 ran between the two.
+                Assert.Equal(2, app.Log.Count(line => line.StartsWith("Controller with MBid: 1 has been found.")));
+                Assert.Contains("Zone product with Modbus ID: 10 have the following underlying controllers", app.Log);
+                Assert.True(Array.IndexOf(app.Log, "Stopbits = 2") > Array.IndexOf(app.Log, "Zone product with Modbus ID: 10 have the following underlying controllers"));
+            }
+        }
+
+        [Fact]
+        public void Search_AddsAWegaController_AndReportsAnAdaptController()
+        {
+            using (TestApp app = StartAdmin("older"))
+            {
+                SearchUntil(app, 6);
+
+                Assert.Contains("Controller with MBid: 5 has been found. Controller is identified as W1 and has SW: 2,05", app.Log);
+                Assert.Contains("Controller with MBid: 6 has been found. Controller is identified as Adapt and has SW: 305", app.Log);
+                Assert.Equal(new[] { "1 URC1", "5 W1" }, app.Get<TreeView>("treeDevices").Nodes.Cast<TreeNode>().Select(n => n.Text));
             }
         }
 
@@ -132,6 +163,23 @@ namespace Tests
                 Assert.Equal(0x0103, app.ReadDevice("GIL_E_COMMISSIONINGMODE_S16"));
                 Assert.Equal(1, app.ReadDevice("GIL_B_HOLIDAY"));
                 Assert.Equal(1, app.ReadDevice("GIL_B_VALVE_STOP"));
+
+                // A lone minus sign is not a value yet.
+                TextBox setpoint = app.Get<TextBox>("textBoxTempSpOcc");
+                setpoint.Text = "-";
+                typeof(Control).GetMethod("OnLeave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(setpoint, new object[] { EventArgs.Empty });
+                Assert.Equal(2100, app.ReadDevice("GIL_N_TEMP_SP_OCC_S16"));
+
+                // A controller that stops answering keeps the values read before, and the slave
+                // bus check returns.
+                app.StopBus();
+                app.Tab("tabStatus");
+                app.Tab("tabService");
+                Assert.True(app.Get<RadioButton>("forceHoliday").Checked);
+
+                app.Click("buttonCheckSlaveBus");
+                Assert.Equal("", app.Messages.Last());
             }
         }
 
@@ -355,7 +403,17 @@ namespace Tests
                 app.Get<ComboBox>("comboBoxExtTempUse").SelectedIndex = 0;
                 app.Get<CheckBox>("checkBoxVOC").Checked = true;
                 app.Get<ComboBox>("comboBoxControllerType").SelectedIndex = 0;
-                app.Click("buttonWriteCustomerConfig");
+                // The product log is named by date also where the short date holds slashes.
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo(culture.Name) { DateTimeFormat = { DateSeparator = "/", ShortDatePattern = "dd/MM/yyyy" } };
+                try
+                {
+                    app.Click("buttonWriteCustomerConfig");
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
 
                 Assert.StartsWith("Sensor module with SW version 1,03 and id set to  0 found.", app.Messages.Last());
                 Assert.Equal(4711, app.ReadDevice("GIL_N_IDENTIFICATION_S16"));
@@ -367,7 +425,7 @@ namespace Tests
                 Assert.Equal('R' + 'o' * 256, app.ReadDevice("GIL_ASCII_NAME_1_S16"));
                 Assert.Equal(2222, app.ReadDevice("GIL_N_SAVE_SETTINGS_S16"));
                 string serial = "0019-07EA-0000-0000-0000-0191-5678-1234";
-                string[] productLog = File.ReadAllLines(Path.Combine(app.WorkDir, DateTime.Now.ToShortDateString() + "_" + serial + ".log"));
+                string[] productLog = File.ReadAllLines(Path.Combine(app.WorkDir, DateTime.Now.ToString("yyyy-MM-dd") + "_" + serial + ".log"));
                 Assert.Contains("Mark:    Room 101", productLog);
                 Assert.Contains("Mark No: 4711", productLog);
                 Assert.Contains(" - Sensor module with SW version 1,03, id set to  0 .", productLog);

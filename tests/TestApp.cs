@@ -100,6 +100,15 @@ namespace Tests
             standIn.StandardOutput.ReadLine();
         }
 
+        /// <summary>
+        /// Ends the device stand-in, as when the bus is unplugged; the port stays.
+        /// </summary>
+        public void StopBus()
+        {
+            standIn.Kill();
+            standIn.WaitForExit();
+        }
+
         #region Reaching into the form
 
         public T Get<T>(string field)
@@ -263,7 +272,8 @@ namespace Tests
             dialogTimer.Dispose();
             if (standIn != null)
             {
-                standIn.Kill();
+                if (!standIn.HasExited)
+                    standIn.Kill();
                 standIn.WaitForExit();
                 socat.Kill();
                 socat.WaitForExit();

@@ -201,10 +201,13 @@ namespace DalteVio
             this.mb_type = mbItem.MB_Type;
             this.description = mbItem.description;
 
-            // Goes through SetValue, so the metric regVal is converted again by the current unit
-            // setting and range-checked; out-of-range or read-only values leave regVal unchanged.
-            // id and conversionType are not copied.
-            this.SetValue((int)mbItem.regVal);
+            // The metric regVal is copied as it is, range-checked; an out-of-range value leaves
+            // regVal unchanged. id and conversionType are not copied.
+            if ((mbItem.regVal >= min) && (mbItem.regVal <= max))
+            {
+                this.regVal = mbItem.regVal;
+                if (IsWritable()) this.changed = true;
+            }
         }
 
         internal bool IsInRange(int value)
@@ -232,8 +235,8 @@ namespace DalteVio
                         result = Convert.ToInt16(Saturate(tmp, Int16.MinValue, Int16.MaxValue));
                         break;
                     case conversion.CONV_DEGF:
-                        // Values are tenths: 0.18 is 1.8 scaled and 320 is 32.0 F. Example: 200
-                        // (20.0 C) gives 200*0.18+320 = 356, i.e. 35.6 F.
+                        // Metric values are hundredths of a degree C, imperial ones tenths of a
+                        // degree F: 2150 (21.50 C) gives 2150*0.18+320 = 707, i.e. 70.7 F.
                         tmp = Convert.ToDouble(value) * 0.18 + 320; //320 = offset 32.0 F
                         tmp = Math.Round(tmp);
                         result = Convert.ToInt16(Saturate(tmp, Int16.MinValue, Int16.MaxValue));
@@ -253,9 +256,9 @@ namespace DalteVio
 
         private int ConvertToMetric(int value)
         {
-            // Without imperial units the int is truncated to short here, so inputs outside the
-            // short range wrap before the min/max check.
-            short result = (short)value;
+            // Without imperial units inputs outside the short range saturate, so the min/max
+            // check rejects them.
+            short result = (short)Saturate(value, Int16.MinValue, Int16.MaxValue);
 
             if (GlobalVar.units == 1)
             {
@@ -268,7 +271,7 @@ namespace DalteVio
                         result = Convert.ToInt16(Saturate(tmp, Int16.MinValue, Int16.MaxValue));
                         break;
                     case conversion.CONV_DEGF:
-                        // Inverse of the display formula: 356 gives (356-320)/0.18 = 200.
+                        // Inverse of the display formula: 707 gives (707-320)/0.18 = 2150.
                         tmp = Convert.ToDouble(value - 320) / 0.18; //320 = offset 32.0 F
                         tmp = Math.Round(tmp);
                         result = Convert.ToInt16(Saturate(tmp, Int16.MinValue, Int16.MaxValue));

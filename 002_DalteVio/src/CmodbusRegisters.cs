@@ -214,11 +214,13 @@ namespace DalteVio
                 i = 0;
                 do
                 {
-                    // Each run is tried up to retries times. Values are copied into items even
-                    // when every try failed, and only the result of the last run is returned.
+                    // Each run is tried up to retries times. A run whose tries all failed ends
+                    // the refresh with its result, and its values are not copied into items.
                     result = mbCtrl.ReadCoils(modbusId, con.start, con.quantity, coils); i++;
                     debug.WriteString("ReadCoils: " + result.ToString() + " retry: " + i.ToString());
                 } while ((result != Result.SUCCESS) && (i < retries));
+                if (result != Result.SUCCESS)
+                    break;
                 for (j = 0; j < con.quantity; j++)
                     UpdateVal((ushort)(con.start + j), modbusRegisterType.COIL, coils[j]);
             }
@@ -241,6 +243,8 @@ namespace DalteVio
                         debug.WriteString(" - start: " + con.start.ToString() + " quant: " + con.quantity.ToString());
                     }
                 } while ((result != Result.SUCCESS) && (i < retries));
+                if (result != Result.SUCCESS)
+                    break;
                 for (j = 0; j < con.quantity; j++)
                     UpdateVal((ushort)(con.start + j), modbusRegisterType.INPUT_STATUS, inStats[j]);
             }
@@ -260,6 +264,8 @@ namespace DalteVio
                     result = mbCtrl.ReadInputRegisters(modbusId, con.start, con.quantity, ireg); i++;
                     debug.WriteString("ReadInputRegisters: " + result.ToString() + " retry: " + i.ToString());
                 } while ((result != Result.SUCCESS) && (i < retries));
+                if (result != Result.SUCCESS)
+                    break;
                 for (j = 0; j < con.quantity; j++)
                     UpdateVal((ushort)(con.start + j), modbusRegisterType.INPUT_REGISTER, ireg[j]);
             }
@@ -278,6 +284,8 @@ namespace DalteVio
                     result = mbCtrl.ReadHoldingRegisters(modbusId, con.start, con.quantity, hreg); i++;
                     debug.WriteString("ReadHoldingRegisters: " + result.ToString() + " retry: " + i.ToString());
                 } while ((result != Result.SUCCESS) && (i < retries));
+                if (result != Result.SUCCESS)
+                    break;
                 for (j = 0; j < con.quantity; j++)
                     UpdateVal((ushort)(con.start + j), modbusRegisterType.HOLDING_REGISTER, hreg[j]);
             }
@@ -490,6 +498,9 @@ namespace DalteVio
                 }
                 foreach (CmodbusItem mbItem in waittowrite)
                 {
+                    // The deferred registers are written only when every other write succeeded.
+                    if (result != Result.SUCCESS)
+                        break;
                     result = WriteItemOnModbus(mbItem);
                     if (result != Result.SUCCESS)
                         break;
@@ -688,9 +699,9 @@ namespace DalteVio
                     {
                         mbItem.ReadFromFile(br);
                         mbSaved = FindRegister(mbItem.Id);
-                        // An id in the file that is not in the loaded map gives null here; the
-                        // exception is caught below and the remaining records are not read.
-                        mbSaved.Copy(mbItem);
+                        // An id in the file that is not in the loaded map is skipped.
+                        if (mbSaved != null)
+                            mbSaved.Copy(mbItem);
                     }
                     // One further record is read after the counted ones so the reader ends past
                     // it; the data is discarded.

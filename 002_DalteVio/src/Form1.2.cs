@@ -789,12 +789,14 @@ namespace DalteVio
             string id = (sender as Control).Tag.ToString();
             string value = (sender as Control).Text;
 
-            if (value == "")
+            // An empty or partial entry, such as a lone minus sign, is not a value yet.
+            int val;
+            if (!Int32.TryParse(value, out val))
                 return;
             if (activeChildRegulator == null)
                 return;
 
-            errorCode err = activeChildRegulator.modbRegisters.SetVal(id, Int16.Parse(value));
+            errorCode err = activeChildRegulator.modbRegisters.SetVal(id, val);
 
             ValueChangeAction(id, err, sender);
 
@@ -1016,7 +1018,7 @@ namespace DalteVio
 
         private void label53_DoubleClick_1(object sender, EventArgs e)
         {
-            if (Control.ModifierKeys == Keys.Shift)
+            if ((Control.ModifierKeys == Keys.Shift) && (activeUser == user.ADMIN))
             {
                 tabControl1.TabPages.Add(tabConnectionSettings);
                 tabControl1.TabPages.Add(tabStatus);
@@ -1031,7 +1033,7 @@ namespace DalteVio
 
         private void label52_DoubleClick(object sender, EventArgs e)
         {
-            if (Control.ModifierKeys == Keys.Shift)
+            if ((Control.ModifierKeys == Keys.Shift) && (activeUser == user.ADMIN))
             {
                 tabControl1.TabPages.Add(tabConnectionSettings);
                 tabControl1.TabPages.Add(tabStatus);

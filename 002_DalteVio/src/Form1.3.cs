@@ -389,6 +389,7 @@ namespace DalteVio
             updating = true;
             if (!IsUrcActive())
             {
+                updating = false;
                 return;
             }
 
@@ -724,7 +725,8 @@ namespace DalteVio
                     result.Remove(result.ToString().LastIndexOf('\n'), 1);
                     files = result.ToString().Split('\n');
                 }
-                
+                reader.Close();
+                response.Close();
             }
             catch (Exception ex)
             {

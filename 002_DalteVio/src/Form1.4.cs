@@ -388,9 +388,8 @@ namespace DalteVio
         }
 
         /// <summary>
-        /// The file name is the short date plus serial, so a second write of the same unit on the
-        /// same day overwrites the earlier log. Characters in the short date that are invalid in
-        /// file names make the StreamWriter throw.
+        /// The file name is the date plus serial, so a second write of the same unit on the same
+        /// day overwrites the earlier log.
         /// </summary>
         private void SaveProductLogFile(string slaveBusInfo)
         {
@@ -398,7 +397,7 @@ namespace DalteVio
             string tempFileDate;
             string tmpFilePath;
 
-            tempFileDate = DateTime.Now.ToShortDateString();
+            tempFileDate = DateTime.Now.ToString("yyyy-MM-dd");
 
             tmpFilePath = tempFileDate + "_" + serialStr + ".log";
 

@@ -408,11 +408,11 @@ namespace DalteVio
                     Thread.Sleep(200);
 
                     // Runs with the forward address already reset to 0, so the release goes to the
-                    // controller itself and not to a sub-bus device. It repeats every 200 ms with
-                    // no limit until the write succeeds, so this method does not return while the
-                    // controller refuses it. It also runs when the first SendModbMStop call
-                    // failed, in which case msg stays empty.
-                    while (SendModbMStop(false) != WSMBS.Result.SUCCESS)
+                    // controller itself and not to a sub-bus device. It repeats every 200 ms, at
+                    // most 5 times, until the write succeeds. It also runs when the first
+                    // SendModbMStop call failed, in which case msg stays empty.
+                    int tries = 1;
+                    while ((SendModbMStop(false) != WSMBS.Result.SUCCESS) && (tries++ < 5))
                     {
                         Thread.Sleep(200);
                     }
@@ -518,7 +518,7 @@ namespace DalteVio
                 {
                     String fileName = Path.GetFileName(pathAndfilename);
                     
-                    if (pathAndfilename.Contains("zip"))
+                    if (Path.GetExtension(fileName).ToLower() == ".zip")
                     {
                         ZipFile zip = new ZipFile(pathAndfilename);
 
@@ -534,7 +534,7 @@ namespace DalteVio
                         {
                             MessageBox.Show("Failed to import file " + fileName, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);   
                         }
-                        
+                        zip.Dispose();
                     }
                     else
                     {

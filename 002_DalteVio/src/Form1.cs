@@ -650,9 +650,10 @@ namespace DalteVio
                                         case 3://Hutsbas
                                             modbusControl1.ReadInputRegisters(mid, 149, 1, readArray3);
                                             MBidSearch[foundController] = mid;
+                                            addRegulator = true;
                                             if (addRegulator == true)
                                             {
-                                                Regulator tempregulator = new Regulator(MBidSearch[foundController], readArray[0], readArray2[0], readArray3[0], comport, BPS, modbusControl1.Parity, stopbits, readArray4[0], modbusControl1, this);
+                                                Regulator tempregulator = new Regulator(MBidSearch[foundController], readArray[0], readArray2[0], readArray3[0], comport, BPS, modbusControl1.Parity, stopbits, 0, modbusControl1, this);
                                                 result_Regulator.Add(tempregulator);
                                                 UpdateTree();
 
@@ -692,9 +693,10 @@ namespace DalteVio
                                         #endregion
                                         #region case 6 = Adapt Regulator
                                         case 6:
+                                            MBidSearch[foundController] = mid;
                                             if (modbusControl1.ReadInputRegisters(MBidSearch[foundController], 17, 1, pID) == WSMBS.Result.SUCCESS)
                                             {
-                                                PrintFoundDevice((byte)MBidSearch[foundController], "Adapt", Convert.ToString(readArray3[0]), comport, BPS, parity, stopbits);
+                                                PrintFoundDevice((byte)MBidSearch[foundController], "Adapt", Convert.ToString(pID[0]), comport, BPS, parity, stopbits);
                                                 listBox1.Items.Add(" ");
                                             }
                                             break;
@@ -723,12 +725,11 @@ namespace DalteVio
                                 // the same as '&&'.
                                 if (zoneController == true & m_stop == false)
                                 {
-                                    // Every zone regulator found so far is probed, including ones
-                                    // found on earlier ports or settings, using the currently open
-                                    // port and settings.
+                                    // Every zone regulator found on the currently open port and
+                                    // settings is probed.
                                     foreach (Regulator TempReg in result_Regulator)
                                     {
-                                        if (TempReg.Type == "zone")
+                                        if ((TempReg.Type == "zone") && (TempReg.Comport == comport) && (TempReg.Baudrate == BPS) && (TempReg.Parity == modbusControl1.Parity) && (TempReg.Stopbits == stopbits))
                                         {
                                             progressBar1.Value = 0;
                                             // Reopened with a 200 ms timeout because forwarded
@@ -788,12 +789,11 @@ namespace DalteVio
                                                         {
                                                             //Finc ModuBus ID of parent controller
                                                             int index = 0;
-                                                            // Finds the parent's position by Modbus ID; if none
-                                                            // matches, index stays 0 and the first regulator
-                                                            // becomes the parent.
+                                                            // Finds the position of the zone regulator being
+                                                            // probed.
                                                             for (byte TempRegIndex = 0; TempRegIndex < result_Regulator.Count; TempRegIndex++)
                                                             {
-                                                                if (result_Regulator[TempRegIndex].ModbusId == TempReg.ModbusId)
+                                                                if (result_Regulator[TempRegIndex] == TempReg)
                                                                 {
                                                                     index = TempRegIndex;
                                                                     break;
@@ -838,6 +838,7 @@ namespace DalteVio
                                                     break;
                                                 }
                                             } //End for MBID++ on checking underlying controllers
+                                            modbusControl1.ModbusForward = 0;
                                             // m_stop is checked again at each loop level so one
                                             // Stop press leaves every nested loop.
                                             if (m_stop == true)
@@ -958,6 +959,9 @@ namespace DalteVio
                 tempInt = Convert.ToInt16(cmpArray[cmpArray.Count() - 2]);
                 tempList.Add(tempInt);
             }
+            // No register list in the folder gives an empty path.
+            if (tempList.Count == 0)
+                return result;
             // sort file name
             tempList.Sort();
             // as a start use lowest name
@@ -1069,7 +1073,7 @@ namespace DalteVio
         private void saveResultbutton_Click(object sender, EventArgs e)
         {
             // The name uses the timestamp from the most recent GetDateTimeString call.
-            saveFileDialog1.FileName = "GALRITOR_log" + Timestamp_date + Timestamp_time;
+            saveFileDialog1.FileName = "GALRITOR_log" + Timestamp_date + Timestamp_time.Replace(':', '-');
             saveFileDialog1.Filter = "Text files (*.txt)|*.txt|All files (*.*)|*.*";
 
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)

@@ -51,8 +51,8 @@ namespace DalteVio
             m_parity = parity;
             m_stopbits = stopbits;
             m_internalChildren = internalChildren;
-            // Type is fixed here from component and application ID; later changes to those
-            // properties do not update it.
+            // Type is fixed here from component and application ID, and again when a file is
+            // loaded; later changes to those properties do not update it.
             m_type = GetDeviceType();
             m_children = new List<Regulator>();
             modbCtrl = modbusCtrl;
@@ -282,11 +282,12 @@ namespace DalteVio
             try
             {
                 // FileMode.Create truncates an existing file.
-                FileStream fs = new FileStream(fileName, FileMode.Create);
-                BinaryWriter bw = new BinaryWriter(fs);
-                this.WriteToFile(bw);
-                bw.Close();
-                fs.Close();
+                using (FileStream fs = new FileStream(fileName, FileMode.Create))
+                {
+                    BinaryWriter bw = new BinaryWriter(fs);
+                    this.WriteToFile(bw);
+                    bw.Close();
+                }
             }
             catch { success = false; }
             return success;
@@ -324,13 +325,14 @@ namespace DalteVio
             bw.Write(this.m_componentName);
             bw.Write(this.m_applicationID);
             bw.Write(this.m_swVersion);
-            // BinaryWriter throws on a null string, so a null comport or name makes the save fail.
+            // BinaryWriter throws on a null string, so a null comport makes the save fail; a name
+            // that was never set is written empty.
             bw.Write(this.m_comport);
             bw.Write(this.m_baudrate);
             bw.Write(Convert.ToInt32(this.m_parity));
             bw.Write(this.m_stopbits);
             bw.Write(this.m_internalChildren);
-            bw.Write(this.name);
+            bw.Write(this.name ?? "");
             this.modbRegisters.WriteToFile(bw);
         }
 
@@ -356,6 +358,7 @@ namespace DalteVio
                     this.m_stopbits = br.ReadInt32();
                     this.m_internalChildren = br.ReadInt32();
                     this.name = br.ReadString();
+                    m_type = GetDeviceType();
                     // Creates the register set on demand so a file can be loaded into a regulator
                     // that never had a CSV list.
                     if (modbRegisters == null) modbRegisters = new CmodbusRegisters(modbCtrl, this, callingForm);
@@ -388,15 +391,15 @@ namespace DalteVio
             bool success = false;
             try
             {
-                StreamWriter sw = new StreamWriter(fileName, append);
+                using (StreamWriter sw = new StreamWriter(fileName, append))
+                {
+                    // The identification line goes first, ahead of the register lines.
+                    string identString = "GIL_ASCII_NAME=";
+                    identString += modbRegisters.GetIdentificationString(true).Trim();
+                    sw.WriteLine(identString);
 
-                // The identification line goes first, ahead of the register lines.
-                string identString = "GIL_ASCII_NAME=";
-                identString += modbRegisters.GetIdentificationString(true).Trim();
-                sw.WriteLine(identString);
-
-                success = modbRegisters.WriteToTextFile(sw);
-                sw.Close();
+                    success = modbRegisters.WriteToTextFile(sw);
+                }
             }
             catch { success = false; }
             return success;
@@ -412,9 +415,10 @@ namespace DalteVio
             {
                 if (File.Exists(fileName))
                 {
-                    StreamReader sr = new StreamReader(fileName);
-                    success = modbRegisters.ReadFromTextFile(sr,customConfig);
-                    sr.Close();
+                    using (StreamReader sr = new StreamReader(fileName))
+                    {
+                        success = modbRegisters.ReadFromTextFile(sr,customConfig);
+                    }
                 }
             }
             catch { success = false; }

@@ -1,10 +1,11 @@
 // Stand-in for the URC1 bus that the program talks to, not real devices: plays the devices below
 // on the far end of a pty pair, with its own framing and CRC.
 //
-//   mono BusStandIn.exe <pty> <URC1 register CSV> [hmi] [ID=value ...]
+//   mono BusStandIn.exe <pty> <URC1 register CSV> [hmi | older] [ID=value ...]
 //
 // Without "hmi": URC1 controller 1 (sensor module 129, pressure sensor 0x59 and VOC sensor 110
-// behind it) and zone controller 10 (URC1 3 behind it). With "hmi": a URC1 controller that is
+// behind it) and zone controller 10 (URC1 3 behind it); "older" adds a Wega controller (family 3)
+// at 5 and an Adapt controller (family 6) at 6. With "hmi": a URC1 controller that is
 // bus master and polls panel 100, with slave controller 2 and sensor module 129 on the bus.
 // ID=value sets that register of every URC1 at start, for example GIL_B_ALARM_3=1. A URC1
 // answers at the Modbus id written into GIL_N_BMS_MODBUS_ID_S16 from its reply on.
@@ -51,6 +52,11 @@ namespace BusStandIn
                 zone.Children[3] = urc1();
                 bus[1] = controller;
                 bus[10] = zone;
+                if (args.Contains("older"))
+                {
+                    bus[5] = new Device(0x0100).Set(Device.HOLDING_REGISTERS, 0, 3).Set(Device.INPUT_REGISTERS, 17, 2).Set(Device.INPUT_REGISTERS, 149, 0x0205);
+                    bus[6] = new Device(0x0100).Set(Device.HOLDING_REGISTERS, 0, 6).Set(Device.INPUT_REGISTERS, 17, 305);
+                }
                 Console.WriteLine("Bus stand-in: URC1 1 (129, 0x59, 110 behind it) and zone controller 10 (URC1 3 behind it) on " + args[0]);
                 while (true)
                     Serve(Timeout.Infinite);
