@@ -8,7 +8,7 @@ bash build.sh > /dev/null
 bash stubs/bus.sh "$@" &
 trap 'kill %1' EXIT
 sleep 2
-cd 002_DalteVio/src/bin/Debug/net48
+cd DalteVio/bin/Debug/net48
 export LANG=sv_SE.UTF-8 MONO_IOMAP=all LD_PRELOAD="$OLDPWD/stubs/ptyshim.so"
 if [ -n "$DISPLAY" ]; then
     mono DalteVio.exe

@@ -9,6 +9,6 @@ socat pty,raw,echo=0,link=/dev/ttyUSB9 pty,raw,echo=0,link="$BUS" &
 SOCAT=$!
 trap 'kill $SOCAT $STANDIN' EXIT
 sleep 0.5
-LD_PRELOAD="$PWD/stubs/ptyshim.so" mono stubs/BusStandIn/bin/Debug/net48/BusStandIn.exe "$BUS" 002_DalteVio/src/data/URC1_0125.csv "$@" &
+LD_PRELOAD="$PWD/stubs/ptyshim.so" mono stubs/BusStandIn/bin/Debug/net48/BusStandIn.exe "$BUS" DalteVio/data/URC1_0125.csv "$@" &
 STANDIN=$!
 wait $STANDIN
