@@ -8,7 +8,7 @@ namespace WSMBS
 {
     /// <summary>
     /// Defines the different parity types of the serial communication port. Use
-    /// in conjunction with <see cref="ModbusSerial"/> object.
+    /// in conjunction with <see cref="WSMBSControl"/> object.
     /// </summary>
     public enum Parity
     {
