@@ -71,41 +71,41 @@ namespace DalteVio
             int maxRead = 10;
             if ((type == modbusRegisterType.COIL) || (type == modbusRegisterType.INPUT_STATUS))
                 maxRead = 100;
-            List<ushort> adressList = new List<ushort>();
+            List<ushort> addressList = new List<ushort>();
             foreach (CmodbusItem mbItem in modbusItems)
             {
                 if (mbItem.MB_Type == type)
-                    adressList.Add(mbItem.Address);
+                    addressList.Add(mbItem.Address);
             }
-            ushort coilsInterval = 0;
+            ushort quantity = 0;
             // 9999 means no previous address, so the first address always opens a new run; con is
             // still null then, so nothing is added.
-            ushort lastCoil = 9999;
+            ushort lastAddress = 9999;
             readinterval con = null;
-            adressList.Sort();
-            foreach (ushort coil in adressList)
+            addressList.Sort();
+            foreach (ushort address in addressList)
             {
                 // A run is closed when the next address is not consecutive or when it already holds
                 // maxRead addresses. Example: addresses 3,4,5,9 give runs (start 3, quantity 3) and
                 // (start 9, quantity 1).
-                if ((coil != lastCoil + 1) || (coilsInterval == maxRead))
+                if ((address != lastAddress + 1) || (quantity == maxRead))
                 {
                     if (con != null)
                     {
-                        con.quantity = coilsInterval;
+                        con.quantity = quantity;
                         list.Add(con);
                     }
                     con = new readinterval();
-                    con.start = (ushort)coil;
-                    coilsInterval = 0;
+                    con.start = (ushort)address;
+                    quantity = 0;
                 }
-                lastCoil = (ushort)coil;
-                coilsInterval++;
+                lastAddress = (ushort)address;
+                quantity++;
             }
             // The run still open after the last address.
             if (con != null)
             {
-                con.quantity = coilsInterval;
+                con.quantity = quantity;
                 list.Add(con);
             }
         }
@@ -295,9 +295,9 @@ namespace DalteVio
         void ReadFile(string fileName)
         {
             ushort regAdr;
-            string col11, col12;
+            string description, id;
             modbusRegisterType mbType;
-            short decim = 0, scale = 0, max = Int16.MaxValue;
+            short min = 0, init = 0, max = Int16.MaxValue;
             conversion conv = conversion.CONV_NONE;
             try
             {
@@ -315,8 +315,8 @@ namespace DalteVio
                         {
                             try
                             {
-                                scale = Convert.ToInt16(col[0]);
-                                decim = Convert.ToInt16(col[1]);
+                                init = Convert.ToInt16(col[0]);
+                                min = Convert.ToInt16(col[1]);
                                 max = Convert.ToInt16(col[2]);
                                 // The file lists one-based register numbers; items store
                                 // zero-based protocol addresses, and the grid adds one back when
@@ -324,9 +324,9 @@ namespace DalteVio
                                 regAdr = (ushort)(Convert.ToUInt16(col[3]) - 1);
                                 mbType = GetMbType(col[4]);
                                 conv = GetConversionType(col[7]);
-                                col11 = col[8];
-                                col12 = col[9];
-                                modbusItems.Add(new CmodbusItem(scale, decim, max, regAdr, mbType, col11, col12, conv));
+                                description = col[8];
+                                id = col[9];
+                                modbusItems.Add(new CmodbusItem(init, min, max, regAdr, mbType, description, id, conv));
                             }
                             catch (Exception ex)
                             {
@@ -435,19 +435,19 @@ namespace DalteVio
                         }
                         break;
                     case modbusRegisterType.INPUT_REGISTER:
-                        short[] indReg = new short[2];
-                        if (mbCtrl.ReadInputRegisters(modbusId, item.Address, 1, indReg) == Result.SUCCESS)
+                        short[] ireg = new short[2];
+                        if (mbCtrl.ReadInputRegisters(modbusId, item.Address, 1, ireg) == Result.SUCCESS)
                         {
-                            retVal = indReg[0];
-                            item.UpdateValue(indReg[0]);
+                            retVal = ireg[0];
+                            item.UpdateValue(ireg[0]);
                         }
                         break;
                     case modbusRegisterType.HOLDING_REGISTER:
-                        short[] halfReg = new short[2];
-                        if (mbCtrl.ReadHoldingRegisters(modbusId, item.Address, 1, halfReg) == Result.SUCCESS)
+                        short[] hreg = new short[2];
+                        if (mbCtrl.ReadHoldingRegisters(modbusId, item.Address, 1, hreg) == Result.SUCCESS)
                         {
-                            retVal = halfReg[0];
-                            item.UpdateValue(halfReg[0]);
+                            retVal = hreg[0];
+                            item.UpdateValue(hreg[0]);
                         }
                         break;
                     default:

@@ -502,15 +502,15 @@ namespace DalteVio
 
         private int FindSw(string fw)
         {
-            string[] nroff;
+            string[] parts;
             char[] delim = { '_', '.' };
             int sw = 0;
 
-            nroff = fw.Split(delim);
-            sw = Convert.ToInt32(nroff[nroff.Count() - 2]);
+            parts = fw.Split(delim);
+            sw = Convert.ToInt32(parts[parts.Count() - 2]);
             sw = sw * 100;
 
-            string numberString = Regex.Match(nroff[nroff.Count() - 1], @"\d+").Value;
+            string numberString = Regex.Match(parts[parts.Count() - 1], @"\d+").Value;
             sw = sw + Convert.ToInt32(numberString);
 
             return Convert.ToInt32(sw);
@@ -925,14 +925,14 @@ namespace DalteVio
                         activeChildRegulator.modbRegisters.WriteChangedRegisters();
                     }
                     System.Threading.Thread.Sleep(sleeptime);
-                    short[] volt = new short[2];
+                    short[] swRevision = new short[2];
                     for (byte i = 129; i < 139; i++)
                     {
                         modbusControl1.ModbusForward = (byte)i;
-                        Result res = modbusControl1.ReadInputRegisters(activeChildRegulator.ModbusId, 2, 1, volt);
+                        Result res = modbusControl1.ReadInputRegisters(activeChildRegulator.ModbusId, 2, 1, swRevision);
                         if (res == Result.SUCCESS)
                         {
-                            if (volt[0] < latestSMSwRev)
+                            if (swRevision[0] < latestSMSwRev)
                             {
                                 AutoUpdateSMFirmware(i);
                             }

@@ -338,7 +338,7 @@ namespace DalteVio
                         //0x5E
                         //0x5F
 
-                        byte[] body = { 89, 86, 80, 81, 87, 82, 88, 85, 83, 84, 90, 91, 92, 93, 94, 95 };
+                        byte[] pressureSensorIds = { 89, 86, 80, 81, 87, 82, 88, 85, 83, 84, 90, 91, 92, 93, 94, 95 };
                         found = false;
                         
                         // The id shown is the loop index in hex, not the forward address, so index
@@ -347,7 +347,7 @@ namespace DalteVio
                         for (byte i = 0; i < 16; i++)
                         {
                             Thread.Sleep(100);
-                            modbusControl1.ModbusForward = (byte)body[i];
+                            modbusControl1.ModbusForward = (byte)pressureSensorIds[i];
                             r = this.modbusControl1.ReadInputRegisters(activeChildRegulator.ModbusId, 0, 1, data);
 
                             if (r == Result.SUCCESS)

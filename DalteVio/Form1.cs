@@ -392,10 +392,9 @@ namespace DalteVio
             short[] readArray2 = new short[10];
             short[] readArray3 = new short[10];
             short[] readArray4 = new short[10];
-            // In the child pass these buffers hold the child's family, application and program
-            // registers.
-            short[] macAddress = new short[18];
-            short[] serialNo = new short[18];
+            // pID holds the program number of a child in the child pass, and of an Adapt controller.
+            short[] childFamily = new short[18];
+            short[] childApplication = new short[18];
             short[] pID = new short[18];
             short foundController = 0;
             Boolean zoneController = false;
@@ -749,16 +748,16 @@ namespace DalteVio
                                                 // address mid, so each child is read through its
                                                 // parent.
                                                 modbusControl1.ModbusForward = mid;
-                                                Result res = modbusControl1.ReadHoldingRegisters(TempReg.ModbusId, 0, 1, macAddress);
+                                                Result res = modbusControl1.ReadHoldingRegisters(TempReg.ModbusId, 0, 1, childFamily);
                                                 if (res == Result.SUCCESS)
                                                 {
-                                                    res = modbusControl1.ReadInputRegisters(TempReg.ModbusId, 17, 1, serialNo);
+                                                    res = modbusControl1.ReadInputRegisters(TempReg.ModbusId, 17, 1, childApplication);
                                                     if (res == Result.SUCCESS)
                                                     {
                                                         // The child's family (register 0) picks where its
                                                         // program number is read; any other family is forced
                                                         // to a failure so no child is added.
-                                                        switch (macAddress[0])
+                                                        switch (childFamily[0])
                                                         {
                                                             #region case 2 and 3 = Hutsbas if app = 8 (or 13) it is zoneController
                                                             case 2:
@@ -801,24 +800,24 @@ namespace DalteVio
                                                             }
                                                             // The child is built with the parent's port and line
                                                             // settings and a software value of 0.
-                                                            Regulator temp = result_Regulator[index].AddChild(mid, macAddress[0], serialNo[0], pID[0], comport, BPS, modbusControl1.Parity, stopbits, 0);
+                                                            Regulator temp = result_Regulator[index].AddChild(mid, childFamily[0], childApplication[0], pID[0], comport, BPS, modbusControl1.Parity, stopbits, 0);
                                                             temp.CreateModbusList(GetCsvFile(temp.RegulatorName, temp.SwVersion), modbusControl1);
                                                             UpdateTree();
                                                             #region Print found controller
-                                                            if (macAddress[0] == 19)
+                                                            if (childFamily[0] == 19)
                                                             {
                                                                 addRegulator = true;
                                                                 listBox1.Items.Add("Controller with MBid: " + mid + " has been found.");
                                                                 listBox1.Items.Add("And is identifyed as an Adapt Parasol with software version: " + temp.SwVersionStr);
                                                                 listBox1.Items.Add(" ");
                                                             }
-                                                            else if (macAddress[0] == 3)
+                                                            else if (childFamily[0] == 3)
                                                             {
                                                                 listBox1.Items.Add("Controller with MBid: " + mid + " has been found.");
                                                                 listBox1.Items.Add("The controller is identifyed as an Conductor " + temp.RegulatorName + " with software version: " + temp.SwVersionStr);
                                                                 listBox1.Items.Add(" ");
                                                             }
-                                                            else if (macAddress[0] == 6)
+                                                            else if (childFamily[0] == 6)
                                                             {
                                                                 listBox1.Items.Add("Controller with MBid: " + mid + " has been found.");
                                                                 listBox1.Items.Add("The controller is identifyed as an Adapt controller with software version: " + temp.SwVersionStr);

@@ -12,7 +12,7 @@ namespace DalteVio
     {
         const int FILE_VERSION = 1;
         protected byte m_modbusID;
-        protected int m_componentName;
+        protected int m_componentID;
         protected int m_applicationID;
         protected int m_swVersion;
         protected string m_comport;
@@ -37,13 +37,13 @@ namespace DalteVio
             this.modbCtrl = modbCtrl;
         }
 
-        public Regulator(byte modbusID, int componentName, int applicationID, int swVersion,
+        public Regulator(byte modbusID, int componentID, int applicationID, int swVersion,
         string comport, int baudrate, WSMBS.Parity parity, int stopbits, int internalChildren,
         modbusControl.ModbusControl modbusCtrl, Form1 _callingForm)
         {
 
             m_modbusID = modbusID;
-            m_componentName = componentName;
+            m_componentID = componentID;
             m_applicationID = applicationID;
             m_swVersion = swVersion;
             m_comport = comport;
@@ -70,17 +70,17 @@ namespace DalteVio
         protected DeviceType m_type;
 
         /// <summary>
-        /// A component name of 2 counts as zone only with application 8 or 13; names 3 and 6 are
+        /// A component ID of 2 counts as zone only with application 8 or 13; IDs 3 and 6 are
         /// room for any application.
         /// </summary>
         private DeviceType GetDeviceType()
         {
             DeviceType type;
-            if (m_componentName == 2 && m_applicationID == 8) type = DeviceType.ZONE; // D1D2
-            else if (m_componentName == 2 && m_applicationID == 13) type = DeviceType.ZONE; // Router (D1D2)
-            else if (m_componentName == 3) type = DeviceType.ROOM; // Wega 1
-            else if (m_componentName == 6) type = DeviceType.ROOM; // Adapt
-            else if (m_componentName == 19 && m_applicationID == 15) type = DeviceType.ROOM; // URC1
+            if (m_componentID == 2 && m_applicationID == 8) type = DeviceType.ZONE; // D1D2
+            else if (m_componentID == 2 && m_applicationID == 13) type = DeviceType.ZONE; // Router (D1D2)
+            else if (m_componentID == 3) type = DeviceType.ROOM; // Wega 1
+            else if (m_componentID == 6) type = DeviceType.ROOM; // Adapt
+            else if (m_componentID == 19 && m_applicationID == 15) type = DeviceType.ROOM; // URC1
             else type = DeviceType.NA;
             return type;
         }
@@ -91,10 +91,10 @@ namespace DalteVio
             set { m_modbusID = value; }
         }
 
-        public int ComponentName
+        public int ComponentID
         {
-            get { return m_componentName; }
-            set { m_componentName = value; }
+            get { return m_componentID; }
+            set { m_componentID = value; }
         }
 
         public int ApplicationID
@@ -161,11 +161,11 @@ namespace DalteVio
         }
 
         // Adds one regulator (including all relevant info) to this regulator as its child:
-        public Regulator AddChild(byte modbusId, int componentName, int applicationID, int swVersion, string comport,
+        public Regulator AddChild(byte modbusId, int componentID, int applicationID, int swVersion, string comport,
             int baudrate, WSMBS.Parity parity, int stopbits, int internalChildren)
         {
             // Children share this regulator's Modbus control and form.
-            Regulator r = new Regulator(modbusId, componentName, applicationID, swVersion, comport, baudrate, parity,
+            Regulator r = new Regulator(modbusId, componentID, applicationID, swVersion, comport, baudrate, parity,
                 stopbits, internalChildren, modbCtrl, callingForm);
             m_children.Add(r);
             // Set after adding so the child can walk back up via Parent.
@@ -176,7 +176,7 @@ namespace DalteVio
         // Returns the values of this regulator as string:
         public override string ToString()
         {
-            return "Modbus ID: " + m_modbusID + " Component ID: " + m_componentName + " Application ID: " + m_applicationID +
+            return "Modbus ID: " + m_modbusID + " Component ID: " + m_componentID + " Application ID: " + m_applicationID +
                 " SW version: " + m_swVersion + " COMport: " + m_comport + " Baudrate: " + m_baudrate + " Parity: " + m_parity +
                 " Stopbits: " + m_stopbits + " InternalChildren: " + m_internalChildren;
         }
@@ -187,59 +187,59 @@ namespace DalteVio
             // loaded name is returned, which may be null.
             get
             {
-                if (m_componentName == 2 && m_applicationID == 8)
+                if (m_componentID == 2 && m_applicationID == 8)
                 {
                     name = "D1D2";
                 }
-                if (m_componentName == 2 && m_applicationID == 13)
+                if (m_componentID == 2 && m_applicationID == 13)
                 {
                     name = "Router";
                 }
-                if (m_componentName == 3 && m_applicationID == 1)
+                if (m_componentID == 3 && m_applicationID == 1)
                 {
                     name = "W3";
                 }
-                if (m_componentName == 3 && m_applicationID == 2)
+                if (m_componentID == 3 && m_applicationID == 2)
                 {
                     name = "W1";
                 }
-                if (m_componentName == 3 && m_applicationID == 3)
+                if (m_componentID == 3 && m_applicationID == 3)
                 {
                     name = "W";
                 }
-                if (m_componentName == 3 && m_applicationID == 4)
+                if (m_componentID == 3 && m_applicationID == 4)
                 {
                     name = "A1";
                 }
-                if (m_componentName == 3 && m_applicationID == 5)
+                if (m_componentID == 3 && m_applicationID == 5)
                 {
                     name = "A2";
                 }
-                if (m_componentName == 3 && m_applicationID == 6)
+                if (m_componentID == 3 && m_applicationID == 6)
                 {
                     name = "A3";
                 }
-                if (m_componentName == 3 && m_applicationID == 7)
+                if (m_componentID == 3 && m_applicationID == 7)
                 {
                     name = "A4";
                 }
-                if (m_componentName == 3 && m_applicationID == 8)
+                if (m_componentID == 3 && m_applicationID == 8)
                 {
                     name = "D1D2";
                 }
-                if (m_componentName == 3 && m_applicationID == 9)
+                if (m_componentID == 3 && m_applicationID == 9)
                 {
                     name = "ROT";
                 }
-                if (m_componentName == 3 && m_applicationID == 10)
+                if (m_componentID == 3 && m_applicationID == 10)
                 {
                     name = "W4";
                 }
-                if (m_componentName == 6)
+                if (m_componentID == 6)
                 {
                     name = "Adapt";
                 }
-                if (m_componentName == 19 && m_applicationID == 15)
+                if (m_componentID == 19 && m_applicationID == 15)
                 {
                     name = "URC1";
                 }
@@ -322,7 +322,7 @@ namespace DalteVio
         {
             bw.Write(FILE_VERSION); // Write the fileversion
             bw.Write(this.m_modbusID);
-            bw.Write(this.m_componentName);
+            bw.Write(this.m_componentID);
             bw.Write(this.m_applicationID);
             bw.Write(this.m_swVersion);
             // BinaryWriter throws on a null string, so a null comport makes the save fail; a name
@@ -349,7 +349,7 @@ namespace DalteVio
                 if (filever == FILE_VERSION)
                 {
                     this.m_modbusID = br.ReadByte();
-                    this.m_componentName = br.ReadInt32();
+                    this.m_componentID = br.ReadInt32();
                     this.m_applicationID = br.ReadInt32();
                     this.m_swVersion = br.ReadInt32();
                     this.m_comport = br.ReadString();
@@ -432,7 +432,7 @@ namespace DalteVio
             {
                 string str = "";
 
-                switch (m_componentName)
+                switch (m_componentID)
                 {
                     case 2: // D1D2
                     case 3: // Wega

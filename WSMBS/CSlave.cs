@@ -276,8 +276,8 @@ namespace WSMBS
                         if (SetCoilEvent != null) { SetCoilEvent(lastReceivedProtocol[0], address, (quantity == 0xff00) ? true : false); }
                         return;
                     case 6: //Preset Single Register
-                        short qty = (short)ByteAccess.MakeWord(lastReceivedProtocol[4], lastReceivedProtocol[5]);
-                        if (SetHoldingRegisterEvent != null) { SetHoldingRegisterEvent(lastReceivedProtocol[0], address, qty); }
+                        short value = (short)ByteAccess.MakeWord(lastReceivedProtocol[4], lastReceivedProtocol[5]);
+                        if (SetHoldingRegisterEvent != null) { SetHoldingRegisterEvent(lastReceivedProtocol[0], address, value); }
                         return;
                     case 8: // Diagnostics (Serial Line only)
                         ushort subfunctionCode = ByteAccess.MakeWord(lastReceivedProtocol[2], lastReceivedProtocol[3]);

@@ -11,8 +11,8 @@ namespace modbusControl
     class CZenrilixBoot
     {
         const byte MODBUS_FUNC_BOOT = 101;
-        const byte MODBUS_FUNC_48_DATA_LEN = 245;
-        const byte MODBUS_FUNC_48_FIXED_DATA_LEN = 6;
+        const byte UPDATE_DATA_MAX_LEN = 245;
+        const byte UPDATE_DATA_HEADER_LEN = 6;
         const int NO_OF_SERIAL_NR_REGISTERS = 8;
 
         CModbus Modbus;
@@ -82,11 +82,11 @@ namespace modbusControl
             Result result = Result.RESPONSE_TIMEOUT;
             // The limit of 245 keeps the 6 header bytes plus data within one byte-sized frame
             // length. A zero-length write is rejected.
-            if ((quantity < 1) || (quantity > MODBUS_FUNC_48_DATA_LEN))
+            if ((quantity < 1) || (quantity > UPDATE_DATA_MAX_LEN))
             {
                 return Result.QUANTITY;
             }
-            byte vectorDataLength = (byte)(MODBUS_FUNC_48_FIXED_DATA_LEN + quantity);
+            byte vectorDataLength = (byte)(UPDATE_DATA_HEADER_LEN + quantity);
             byte[] vectorData = new byte[vectorDataLength];
             byte[] RxVectorData = new byte[3];
 
@@ -101,7 +101,7 @@ namespace modbusControl
 
             for (int i = 0; i < quantity; i++)
             {
-                vectorData[(MODBUS_FUNC_48_FIXED_DATA_LEN + i)] = data[i];
+                vectorData[(UPDATE_DATA_HEADER_LEN + i)] = data[i];
             }
 
             result = Modbus.WriteModbusFrame(unitId, MODBUS_FUNC_BOOT, vectorData, vectorDataLength, RxVectorData, (byte)3, 0);
