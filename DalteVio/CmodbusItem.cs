@@ -214,8 +214,8 @@ namespace DalteVio
         {
             value = ConvertToMetric(value);
 
-            if (value < (int)min) return false;
-            if (value > (int)max) return false;
+            if (value < min) return false;
+            if (value > max) return false;
 
             return true;
         }

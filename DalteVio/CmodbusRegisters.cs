@@ -26,7 +26,6 @@ namespace DalteVio
 
         public CmodbusRegisters(string fileName, ModbusControl modbusControl, Regulator regulator, Form1 _callingForm)
         {
-            portClosed = new DateTime();
             portClosed = DateTime.Now;
             modbusItems = new List<CmodbusItem>();
             mbCtrl = modbusControl;
@@ -96,10 +95,10 @@ namespace DalteVio
                         list.Add(con);
                     }
                     con = new readinterval();
-                    con.start = (ushort)address;
+                    con.start = address;
                     quantity = 0;
                 }
-                lastAddress = (ushort)address;
+                lastAddress = address;
                 quantity++;
             }
             // The run still open after the last address.
@@ -389,16 +388,14 @@ namespace DalteVio
             // A missing id gives 0, indistinguishable from a register that holds 0.
             if (mbItem == null)
                 return 0;
-            short val = mbItem.GetValue();
-            return val;
+            return mbItem.GetValue();
         }
         public short ReadVal(string id)
         {
             CmodbusItem mbItem = FindRegister(id);
             if (mbItem == null)
                 return 0;
-            short retVal = ReadItemVal(mbItem);
-            return retVal;
+            return ReadItemVal(mbItem);
         }
         public string ReadValString(string id)
         {
@@ -524,8 +521,7 @@ namespace DalteVio
             }
             else
             {
-                Regulator start = regulator.Parent;
-                modbusId = start.ModbusId;
+                modbusId = regulator.Parent.ModbusId;
                 mbCtrl.ModbusForward = regulator.ModbusId;
             }
             // This always reports success; it only selects the target and never opens or tests the
@@ -849,9 +845,9 @@ namespace DalteVio
         internal string GetAllowedRange(string id, int scale)
         {
             CmodbusItem mbItem = FindRegister(id);
-            decimal min = (decimal)mbItem.Min;
-            decimal max = (decimal)mbItem.Max;
-            decimal sc = (decimal)scale;
+            decimal min = mbItem.Min;
+            decimal max = mbItem.Max;
+            decimal sc = scale;
             // Limits are divided by scale to show them in display units; a scale of 0 throws.
             return (min / sc).ToString() + " - " + (max / sc).ToString();
         }

@@ -305,8 +305,8 @@ namespace DalteVio
         private void loginButton_Click(object sender, EventArgs e)
         {
 
-            userName = Convert.ToString(textBoxUser.Text);
-            passWord = Convert.ToString(textBoxPassw.Text);
+            userName = textBoxUser.Text;
+            passWord = textBoxPassw.Text;
 
             String administrator = "admin";//Admin
             String administratortestpw = "<ADMIN_PASSWORD>";
@@ -863,7 +863,7 @@ namespace DalteVio
             if (blockChangeEvent)
                 return;
 
-            ValueChanged((string)(sender as ComboBox).Tag, Convert.ToInt16((sender as ComboBox).SelectedIndex), sender);
+            ValueChanged((string)(sender as ComboBox).Tag, (sender as ComboBox).SelectedIndex, sender);
         }
 
         private void CommissioningModeChange(int type, int value, int oldval, object sender)
@@ -904,7 +904,7 @@ namespace DalteVio
                     else
                         throw new NotSupportedException();
                 }
-                ValueChanged("GIL_E_COMMISSIONINGMODE_S16", (int)newValue, sender);
+                ValueChanged("GIL_E_COMMISSIONINGMODE_S16", newValue, sender);
             }
         }
 

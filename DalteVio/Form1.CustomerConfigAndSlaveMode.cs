@@ -222,9 +222,9 @@ namespace DalteVio
 
                     activeChildRegulator.modbRegisters.SetVal("GIL_N_BMS_MODBUS_ID_S16", Convert.ToInt16(textBoxModbId.Text));
 
-                    activeChildRegulator.modbRegisters.SetVal("GIL_E_IN3USE_S16", Convert.ToInt16(comboBoxCO2.SelectedIndex));
+                    activeChildRegulator.modbRegisters.SetVal("GIL_E_IN3USE_S16", comboBoxCO2.SelectedIndex);
                     activeChildRegulator.modbRegisters.SetVal("GIL_E_VOCUSE_S16", Convert.ToInt16(checkBoxVOC.Checked));
-                    activeChildRegulator.modbRegisters.SetVal("GIL_E_IN1USE_S16", Convert.ToInt16(comboBoxExtTempUse.SelectedIndex));
+                    activeChildRegulator.modbRegisters.SetVal("GIL_E_IN1USE_S16", comboBoxExtTempUse.SelectedIndex);
                     activeChildRegulator.modbRegisters.SetVal("GIL_E_HEATTYPE_S16", Convert.ToInt16(checkBoxRadiatorheat.Checked));
 
                     Result writeOK = activeChildRegulator.modbRegisters.WriteChangedRegisters();
@@ -233,7 +233,7 @@ namespace DalteVio
                         // Controller type is written in a second pass, only after every other
                         // register was accepted, so a failed first write never leaves the unit
                         // switched to a new role with incomplete settings.
-                        activeChildRegulator.modbRegisters.SetVal("GIL_E_CONTROLLER_TYPE_S16", Convert.ToInt16(comboBoxControllerType.SelectedIndex));
+                        activeChildRegulator.modbRegisters.SetVal("GIL_E_CONTROLLER_TYPE_S16", comboBoxControllerType.SelectedIndex);
                         writeOK = activeChildRegulator.modbRegisters.WriteChangedRegisters();
                         if (writeOK == Result.SUCCESS)
                         {
@@ -471,19 +471,19 @@ namespace DalteVio
 
         private void comboBoxIN1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ValueChanged("GIL_E_IN1USE_S16", Convert.ToInt16((sender as ComboBox).SelectedIndex), sender);
+            ValueChanged("GIL_E_IN1USE_S16", (sender as ComboBox).SelectedIndex, sender);
         }
         private void comboBoxIN3_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ValueChanged("GIL_E_IN3USE_S16", Convert.ToInt16((sender as ComboBox).SelectedIndex), sender);
+            ValueChanged("GIL_E_IN3USE_S16", (sender as ComboBox).SelectedIndex, sender);
         }
         private void comboBoxIN4_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ValueChanged("GIL_E_IN4USE_S16", Convert.ToInt16((sender as ComboBox).SelectedIndex), sender);
+            ValueChanged("GIL_E_IN4USE_S16", (sender as ComboBox).SelectedIndex, sender);
         }
         private void comboBoxOccMode_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ValueChanged("GIL_E_OCC_MODE_S16", Convert.ToInt16((sender as ComboBox).SelectedIndex), sender);
+            ValueChanged("GIL_E_OCC_MODE_S16", (sender as ComboBox).SelectedIndex, sender);
         }
 
         private void KeyUp_checkMinMax(object sender, KeyEventArgs e)
@@ -757,14 +757,14 @@ namespace DalteVio
                     tryCounter = 0;
                     do
                     {
-                        res = modbusControl1.ReadHoldingRegisters(listOfDevices[i], (UInt16)17, (UInt16)8, holdingRegs);
+                        res = modbusControl1.ReadHoldingRegisters(listOfDevices[i], 17, 8, holdingRegs);
                         tryCounter++;
                     } while ((res != Result.SUCCESS) && (tryCounter < 5));
 
                     tryCounter = 0;
                     do
                     {
-                        res = modbusControl1.ReadInputRegisters(listOfDevices[i], (UInt16)0, (UInt16)5, inputRegs);
+                        res = modbusControl1.ReadInputRegisters(listOfDevices[i], 0, 5, inputRegs);
                         tryCounter++;
                     } while ((res != Result.SUCCESS) && (tryCounter < 5));
 

@@ -189,7 +189,7 @@ namespace DalteVio
             else
             {
                 activeParentRegulator = null;
-                activeChildRegulator = result_Regulator[MB2index(result_Regulator, childId)]; ;
+                activeChildRegulator = result_Regulator[MB2index(result_Regulator, childId)];
                 MBid = childId;
                 modbusControl1.ModbusForward = 0;
                 if (!modbusControl1.PortIsOpen())
@@ -200,7 +200,6 @@ namespace DalteVio
                 modbusControl1.Open();
 
             string regCompName = activeChildRegulator.RegulatorName;
-            Convert.ToString(activeChildRegulator.SwVersion);
             string slaveID = "";
             if (checkBoxSlaveMode.Checked == true)
             {
@@ -513,7 +512,7 @@ namespace DalteVio
             string numberString = Regex.Match(parts[parts.Count() - 1], @"\d+").Value;
             sw = sw + Convert.ToInt32(numberString);
 
-            return Convert.ToInt32(sw);
+            return sw;
         }
 
         private void UpdateAll()
@@ -928,7 +927,7 @@ namespace DalteVio
                     short[] swRevision = new short[2];
                     for (byte i = 129; i < 139; i++)
                     {
-                        modbusControl1.ModbusForward = (byte)i;
+                        modbusControl1.ModbusForward = i;
                         Result res = modbusControl1.ReadInputRegisters(activeChildRegulator.ModbusId, 2, 1, swRevision);
                         if (res == Result.SUCCESS)
                         {

@@ -241,7 +241,7 @@ namespace DalteVio
         {
             bool visible = false;
 
-            ValueChanged((string)(sender as ComboBox).Tag, (int)Convert.ToInt16((sender as ComboBox).SelectedIndex), sender);
+            ValueChanged((string)(sender as ComboBox).Tag, (sender as ComboBox).SelectedIndex, sender);
             // Index 0 hides the operating-voltage controls; any other index shows them.
             if ((sender as ComboBox).SelectedIndex > 0)
             {
@@ -347,7 +347,7 @@ namespace DalteVio
                         for (byte i = 0; i < 16; i++)
                         {
                             Thread.Sleep(100);
-                            modbusControl1.ModbusForward = (byte)pressureSensorIds[i];
+                            modbusControl1.ModbusForward = pressureSensorIds[i];
                             r = this.modbusControl1.ReadInputRegisters(activeChildRegulator.ModbusId, 0, 1, data);
 
                             if (r == Result.SUCCESS)
@@ -362,7 +362,7 @@ namespace DalteVio
                         //scan for voc sensor
                         found = false;
                         Thread.Sleep(100);
-                        modbusControl1.ModbusForward = (byte)110;
+                        modbusControl1.ModbusForward = 110;
                         r = this.modbusControl1.ReadInputRegisters(activeChildRegulator.ModbusId, 0, 4, data);
                         if (r == Result.SUCCESS)
                         {
@@ -448,7 +448,7 @@ namespace DalteVio
         {
             if (blockChangeEvent) return;
 
-            ValueChanged((string)(sender as ComboBox).Tag, (int)Convert.ToInt16((sender as ComboBox).SelectedIndex), sender);
+            ValueChanged((string)(sender as ComboBox).Tag, (sender as ComboBox).SelectedIndex, sender);
         }
 
         private void checkBox1_CheckedChanged(object sender, EventArgs e)

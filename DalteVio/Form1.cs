@@ -482,14 +482,14 @@ namespace DalteVio
             if (selectParity.SelectedIndex == -1)
             {
                 // These indices match the selectParity mapping: 0 is None, 1 is Odd, 2 is Even.
-                parityList.Add(Convert.ToInt32(0));
-                parityList.Add(Convert.ToInt32(1));
-                parityList.Add(Convert.ToInt32(2));
+                parityList.Add(0);
+                parityList.Add(1);
+                parityList.Add(2);
             }
             else
             {
                 // A chosen parity is taken by index, not by text.
-                parityList.Add(Convert.ToInt32(selectParity.SelectedIndex));
+                parityList.Add(selectParity.SelectedIndex);
             }
             #endregion
             
@@ -526,8 +526,7 @@ namespace DalteVio
                     #region Baudrate
                     foreach (int baudrate in baudList)
                     {
-                        int BPS = Convert.ToInt32(baudrate);
-                        modbusControl1.BaudRate = BPS;
+                        modbusControl1.BaudRate = baudrate;
 
                         #region Comport
                         foreach (string comport in comportList)
@@ -588,7 +587,7 @@ namespace DalteVio
                                     #endregion
 
 
-                                    progressBar1.Value = progressBar1.Value + Convert.ToInt32(1);
+                                    progressBar1.Value = progressBar1.Value + 1;
                                     textBox2.Text = Convert.ToString(mid);
                                     // Holding register 0 selects the device family and input
                                     // register 17 (readArray2) the application within it.
@@ -626,7 +625,7 @@ namespace DalteVio
                                                 // this fixed program number before the regulator is
                                                 // built.
                                                 readArray3[0] = 0x241;//Program number for MBS101 and upgraded T5S101
-                                                Regulator tempregulator = new Regulator(MBidSearch[foundController], readArray[0], readArray2[0], readArray3[0], comport, BPS, modbusControl1.Parity, stopbits, readArray4[0], modbusControl1, this);
+                                                Regulator tempregulator = new Regulator(MBidSearch[foundController], readArray[0], readArray2[0], readArray3[0], comport, baudrate, modbusControl1.Parity, stopbits, readArray4[0], modbusControl1, this);
                                                 result_Regulator.Add(tempregulator);
                                                 UpdateTree();
 
@@ -634,13 +633,13 @@ namespace DalteVio
                                                 // result_Regulator was cleared at scan start and
                                                 // grows only in these branches, one entry per
                                                 // increment.
-                                                PrintFoundDevice(result_Regulator[foundController].ModbusId, result_Regulator[foundController].RegulatorName, result_Regulator[foundController].SwVersionStr, comport, BPS, parity, stopbits);
+                                                PrintFoundDevice(result_Regulator[foundController].ModbusId, result_Regulator[foundController].RegulatorName, result_Regulator[foundController].SwVersionStr, comport, baudrate, parity, stopbits);
                                                 listBox1.Items.Add("Controller have " + result_Regulator[foundController].InternalChildren + " controller(s) in it's internal device list");
                                                 listBox1.Items.Add(" ");
                                                 // Collected per scan; the child pass below walks
                                                 // result_Regulator instead.
                                                 MBidFoundList.Add(MBidSearch[foundController]);//Save all found MBid in a list for later checking of underlying controllers
-                                                foundController = (short)(foundController + 1);
+                                                foundController++;
                                                 addRegulator = false;
                                             }
                                             break;
@@ -652,13 +651,13 @@ namespace DalteVio
                                             addRegulator = true;
                                             if (addRegulator == true)
                                             {
-                                                Regulator tempregulator = new Regulator(MBidSearch[foundController], readArray[0], readArray2[0], readArray3[0], comport, BPS, modbusControl1.Parity, stopbits, 0, modbusControl1, this);
+                                                Regulator tempregulator = new Regulator(MBidSearch[foundController], readArray[0], readArray2[0], readArray3[0], comport, baudrate, modbusControl1.Parity, stopbits, 0, modbusControl1, this);
                                                 result_Regulator.Add(tempregulator);
                                                 UpdateTree();
 
-                                                PrintFoundDevice(result_Regulator[foundController].ModbusId, result_Regulator[foundController].RegulatorName, result_Regulator[foundController].SwVersionStr, comport, BPS, parity, stopbits);
+                                                PrintFoundDevice(result_Regulator[foundController].ModbusId, result_Regulator[foundController].RegulatorName, result_Regulator[foundController].SwVersionStr, comport, baudrate, parity, stopbits);
                                                 listBox1.Items.Add(" ");
-                                                foundController = (short)(foundController + 1);
+                                                foundController++;
                                                 addRegulator = false;
                                             }
                                             break;
@@ -676,16 +675,16 @@ namespace DalteVio
                                             }
                                             if (addRegulator == true)
                                             {
-                                                Regulator tempregulator = new Regulator(MBidSearch[foundController], readArray[0], readArray2[0], readArray3[0], comport, BPS, modbusControl1.Parity, stopbits, 0, modbusControl1, this);
+                                                Regulator tempregulator = new Regulator(MBidSearch[foundController], readArray[0], readArray2[0], readArray3[0], comport, baudrate, modbusControl1.Parity, stopbits, 0, modbusControl1, this);
                                                 result_Regulator.Add(tempregulator);
                                                 // The register map is loaded from the newest CSV not
                                                 // above the device's software version.
                                                 tempregulator.CreateModbusList(GetCsvFile(tempregulator.RegulatorName, tempregulator.SwVersion), modbusControl1);
                                                 UpdateTree();
 
-                                                PrintFoundDevice(result_Regulator[foundController].ModbusId, result_Regulator[foundController].RegulatorName, result_Regulator[foundController].SwVersionStr, comport, BPS, parity, stopbits);
+                                                PrintFoundDevice(result_Regulator[foundController].ModbusId, result_Regulator[foundController].RegulatorName, result_Regulator[foundController].SwVersionStr, comport, baudrate, parity, stopbits);
                                                 listBox1.Items.Add(" ");
-                                                foundController = (short)(foundController + 1);
+                                                foundController++;
                                                 addRegulator = false;
                                             }
                                             break;
@@ -695,7 +694,7 @@ namespace DalteVio
                                             MBidSearch[foundController] = mid;
                                             if (modbusControl1.ReadInputRegisters(MBidSearch[foundController], 17, 1, pID) == WSMBS.Result.SUCCESS)
                                             {
-                                                PrintFoundDevice((byte)MBidSearch[foundController], "Adapt", Convert.ToString(pID[0]), comport, BPS, parity, stopbits);
+                                                PrintFoundDevice(MBidSearch[foundController], "Adapt", Convert.ToString(pID[0]), comport, baudrate, parity, stopbits);
                                                 listBox1.Items.Add(" ");
                                             }
                                             break;
@@ -728,7 +727,7 @@ namespace DalteVio
                                     // settings is probed.
                                     foreach (Regulator TempReg in result_Regulator)
                                     {
-                                        if ((TempReg.Type == "zone") && (TempReg.Comport == comport) && (TempReg.Baudrate == BPS) && (TempReg.Parity == modbusControl1.Parity) && (TempReg.Stopbits == stopbits))
+                                        if ((TempReg.Type == "zone") && (TempReg.Comport == comport) && (TempReg.Baudrate == baudrate) && (TempReg.Parity == modbusControl1.Parity) && (TempReg.Stopbits == stopbits))
                                         {
                                             progressBar1.Value = 0;
                                             // Reopened with a 200 ms timeout because forwarded
@@ -741,8 +740,8 @@ namespace DalteVio
                                             listBox1.Items.Add(" ");
                                             for (byte mid = 1; mid < MaxMBid; mid++)
                                             {
-                                                progressBar1.Value = progressBar1.Value + Convert.ToInt32(1);
-                                                textBox2.Text = Convert.ToString(TempReg.ModbusId + ":" + mid);
+                                                progressBar1.Value = progressBar1.Value + 1;
+                                                textBox2.Text = TempReg.ModbusId + ":" + mid;
                                                 // With ModbusForward set, requests addressed to the
                                                 // zone controller's ID are passed on to child
                                                 // address mid, so each child is read through its
@@ -800,7 +799,7 @@ namespace DalteVio
                                                             }
                                                             // The child is built with the parent's port and line
                                                             // settings and a software value of 0.
-                                                            Regulator temp = result_Regulator[index].AddChild(mid, childFamily[0], childApplication[0], pID[0], comport, BPS, modbusControl1.Parity, stopbits, 0);
+                                                            Regulator temp = result_Regulator[index].AddChild(mid, childFamily[0], childApplication[0], pID[0], comport, baudrate, modbusControl1.Parity, stopbits, 0);
                                                             temp.CreateModbusList(GetCsvFile(temp.RegulatorName, temp.SwVersion), modbusControl1);
                                                             UpdateTree();
                                                             #region Print found controller

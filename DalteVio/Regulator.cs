@@ -343,10 +343,9 @@ namespace DalteVio
         {
             try
             {
-                // Read as Int32 and compared as double; any value other than FILE_VERSION is
-                // rejected.
-                Double filever = br.ReadInt32();
-                if (filever == FILE_VERSION)
+                // Any value other than FILE_VERSION is rejected.
+                int fileVersion = br.ReadInt32();
+                if (fileVersion == FILE_VERSION)
                 {
                     this.m_modbusID = br.ReadByte();
                     this.m_componentID = br.ReadInt32();
@@ -380,10 +379,8 @@ namespace DalteVio
         /// </summary>
         internal bool IsConnected()
         {
-            bool success;
             UInt16 response;
-            success = modbCtrl.ReadHwCode(this.ModbusId, out response) == WSMBS.Result.SUCCESS;
-            return success;
+            return modbCtrl.ReadHwCode(this.ModbusId, out response) == WSMBS.Result.SUCCESS;
         }
 
         internal bool SaveToTextFile(String fileName, bool append)

@@ -272,8 +272,7 @@ namespace WSMBS
                         if (GetInputRegistersEvent != null) { GetInputRegistersEvent(lastReceivedProtocol[0], address, quantity); }
                         return;
                     case 5: // Force Single Coil
-                        quantity = ByteAccess.MakeWord(lastReceivedProtocol[4], lastReceivedProtocol[5]);
-                        if (SetCoilEvent != null) { SetCoilEvent(lastReceivedProtocol[0], address, (quantity == 0xff00) ? true : false); }
+                        if (SetCoilEvent != null) { SetCoilEvent(lastReceivedProtocol[0], address, quantity == 0xff00); }
                         return;
                     case 6: //Preset Single Register
                         short value = (short)ByteAccess.MakeWord(lastReceivedProtocol[4], lastReceivedProtocol[5]);

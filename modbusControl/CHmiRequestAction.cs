@@ -146,8 +146,8 @@ namespace modbusControl
                     if (hmiFunctionCode != 0)
                     {
                         data[length++] = unitId;
-                        data[length++] = ByteAccess.HiByte((ushort)address);
-                        data[length++] = ByteAccess.LoByte((ushort)address);
+                        data[length++] = ByteAccess.HiByte(address);
+                        data[length++] = ByteAccess.LoByte(address);
                         data[length++] = ByteAccess.HiByte(quantity);
                         data[length++] = ByteAccess.LoByte(quantity);
                     }

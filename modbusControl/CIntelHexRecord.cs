@@ -61,7 +61,7 @@ namespace modbusControl
                     // The extended segment value is multiplied by 16 to give a byte offset, for
                     // example 0x1000 gives 0x10000. That offset then applies to all following
                     // rows.
-                    adrOffset = (uint)(Convert.ToUInt32(row.Substring(8, 4), 16) * 16);
+                    adrOffset = Convert.ToUInt32(row.Substring(8, 4), 16) * 16;
                 }
                 // Other record types (start address and end of file) are not used in this application. 
             }
@@ -151,7 +151,7 @@ namespace modbusControl
 
         internal uint GetLength()
         {
-            return (uint)length;
+            return length;
         }
 
         /// <summary>

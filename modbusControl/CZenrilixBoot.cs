@@ -94,17 +94,17 @@ namespace modbusControl
             // Byte count of the address (4) plus the data. The address follows big-endian, for
             // example 0x00012345 is sent as 00 01 23 45.
             vectorData[1] = (byte)(quantity + 4);
-            vectorData[2] = ByteAccess.HiByte((ushort)ByteAccess.HiWord(address));
-            vectorData[3] = ByteAccess.LoByte((ushort)ByteAccess.HiWord(address));
-            vectorData[4] = ByteAccess.HiByte((ushort)ByteAccess.LoWord(address));
-            vectorData[5] = ByteAccess.LoByte((ushort)ByteAccess.LoWord(address));
+            vectorData[2] = ByteAccess.HiByte(ByteAccess.HiWord(address));
+            vectorData[3] = ByteAccess.LoByte(ByteAccess.HiWord(address));
+            vectorData[4] = ByteAccess.HiByte(ByteAccess.LoWord(address));
+            vectorData[5] = ByteAccess.LoByte(ByteAccess.LoWord(address));
 
             for (int i = 0; i < quantity; i++)
             {
                 vectorData[(UPDATE_DATA_HEADER_LEN + i)] = data[i];
             }
 
-            result = Modbus.WriteModbusFrame(unitId, MODBUS_FUNC_BOOT, vectorData, vectorDataLength, RxVectorData, (byte)3, 0);
+            result = Modbus.WriteModbusFrame(unitId, MODBUS_FUNC_BOOT, vectorData, vectorDataLength, RxVectorData, 3, 0);
             return result;
         }
 
