@@ -157,7 +157,7 @@ namespace DalteVio
 
             // Only addresses 1 to 247 are offered, the Modbus unicast range, and only those no
             // regulator in result_Regulator already uses.
-            for(int i = 1; i <= 247; i++)
+            for(int i = 1; i < MaxMBid; i++)
             {
                 result = false;
                 foreach (Regulator r in result_Regulator)

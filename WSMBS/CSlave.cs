@@ -17,7 +17,7 @@ namespace WSMBS
         public delegate void ModbusSlaveUnknownMessage(byte[] data, int dataLen);
         public delegate int ModbusSlaveUnknownMessageExpectedLength(byte[] protocol, int index);
 
-        private const int expLenInit = 255;
+        internal const int expLenInit = 255;
 
         private SerialPort port;
         private Thread readThread;

@@ -320,7 +320,7 @@ namespace WSMBS
         /// </summary>
         protected virtual int UnknownMessageLength(byte[] protocol, int index)
         {
-            return 255;
+            return CSlave.expLenInit;
         }
 
         /// <summary>

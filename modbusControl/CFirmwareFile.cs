@@ -11,7 +11,7 @@ namespace modbusControl
     {
         const uint CRC_POLYNOM = 0xEDB88320;
         const uint CRC_INIT = 0xFFFFFFFF;
-        const byte FILE_QUANTITY = 128;
+        internal const byte FILE_QUANTITY = 128;
         string fileName;
         FirmwareFileTypes fileType;
         bool fileOpen;

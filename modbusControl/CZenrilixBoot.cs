@@ -261,8 +261,8 @@ namespace modbusControl
             // Flash data
             uint address;
             byte quantity;
-            // Sized to FILE_QUANTITY, the largest block GetNextData returns.
-            byte[] data = new byte[128];
+            // The largest block GetNextData returns.
+            byte[] data = new byte[CFirmwareFile.FILE_QUANTITY];
             progress = 0;
             // The loop ends on EOF; any other result from GetNextData is returned.
             while ((result = firmwareFile.GetNextData(out address, out quantity, data)) == Result.SUCCESS)
