@@ -530,7 +530,7 @@ namespace DalteVio
         }
         Result WriteItemOnModbus(CmodbusItem item)
         {
-            // Only coils and holding registers are writable; other types report NotSupported and
+            // Only coils and holding registers are writable; other types report NOT_AVAILABLE and
             // keep their changed flag.
             Result result = Result.NOT_AVAILABLE;
             switch (item.MB_Type)

@@ -222,7 +222,7 @@ namespace DalteVio
             labelModbId2.Text = Convert.ToString(MBid);
         }
 
-        // Sets the port parameters from the dataoffile.cs
+        // Sets the port parameters from the regulator
         private void SetComParameters(Regulator actualRegulator)
         {
             modbusControl1.PortName = actualRegulator.Comport;
