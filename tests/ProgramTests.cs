@@ -9,10 +9,10 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Each job of the program run as a user runs it, against the device stand-in.
+    /// The program's tasks run as a user runs them, against the device stand-in.
     /// </summary>
     [Collection("Forms")]
-    public class JobTests
+    public class ProgramTests
     {
         const string ADMIN_PASSWORD = "<ADMIN_PASSWORD>";
 
